@@ -1,0 +1,11 @@
+namespace GALVEFEN.Bravedor.CoffeeMachine.Core
+{
+	/// <summary>
+	/// Default value: no dispensing and no alarms.
+	/// </summary>
+	public struct MachineStatusAndAlarms
+	{
+		public DispensingType TipoErogazione;
+		public Alarms Allarmi;
+	}
+}
