@@ -1,7 +1,7 @@
 namespace GALVEFEN.Bravedor.Common {
     using System.Threading.Tasks;
     using GALVEFEN.MobileFramework.Services;
-    using SSO;
+    using static SSO;
 
     /// <summary>
     /// login service for the app

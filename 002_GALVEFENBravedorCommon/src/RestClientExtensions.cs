@@ -35,7 +35,7 @@ namespace GALVEFEN.Bravedor.Common
             }
         }
 
-        static public async Task<Exceptional<String>> POSTText(this IRestClient client, String url, String body, KeyValue[] headers)
+        static public async Task<Exceptional<String>> POSTText(this IRestClient client, String url, String body, params KeyValue[] headers)
         {
             return await client.POSTText(url, Encoding.UTF8, Encoding.UTF8, body, headers);
         }

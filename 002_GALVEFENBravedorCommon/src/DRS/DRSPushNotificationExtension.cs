@@ -48,7 +48,7 @@ namespace GALVEFEN.Bravedor.Common.DRS {
         /// Gets or sets the type of the capsule.
         /// </summary>
         /// <value>The type of the capsule.</value>
-        public DRSCapsuleType CapsuleType {
+        public DRS.DRSCapsuleType CapsuleType {
             get;
             set;
         }

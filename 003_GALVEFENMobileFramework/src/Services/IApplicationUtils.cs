@@ -25,7 +25,18 @@ namespace GALVEFEN.MobileFramework.Services
         /// <summary>
         /// IOS tablet device
         /// </summary>
-		TabletIOS
+		TabletIOS,
+
+        /// <summary>
+        /// Android device, phone or tablet
+        /// </summary>
+		Android,
+
+        /// <summary>
+        /// IOS device, phone or tablet
+        /// </summary>
+		iOS,
+		IPhone = iOS
 	}
     
 	/// <summary>

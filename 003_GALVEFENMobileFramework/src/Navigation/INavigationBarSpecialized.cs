@@ -1,0 +1,11 @@
+namespace GALVEFEN.MobileFramework.Navigation
+{
+    using System;
+
+    public interface INavigationBarSpecialized<T> :
+        INavigationBar,
+        INavigationPageSpecialized<T>,
+        IDisposable
+    {
+    }
+}

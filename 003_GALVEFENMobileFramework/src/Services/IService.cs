@@ -1,0 +1,9 @@
+namespace GALVEFEN.MobileFramework.Services
+{
+    /// <summary>
+    /// Marker of everything that can be registered in the ServiceManager.
+    /// </summary>
+    public interface IService
+    {
+    }
+}
