@@ -9,6 +9,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
     [Flags]
     public enum Alarms
     {
+        Nessuno = 0x0000,
         //Byte 0
         AllarmeBloccoMacchina = 0x0001, //bit 0
         AllarmeInnescoPompa = 0x0002,   //bit 1

@@ -12,7 +12,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Models;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
@@ -816,7 +815,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
             if (ok )
             {
-                if (MachineManager.Alarms != MachineAlarms.None)
+                if (MachineManager.Alarms != Alarms.Nessuno)
                 {
                     await ShowErrorAsync(string.Format(BravedorResources.GetString("Error_CannotBrew"), MachineManager.AlarmsDescription));
                     ok = false;
@@ -931,8 +930,8 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
         public async Task ShowErrorAsync(String text, Boolean showButton = true)
 		{
-			var vm = new Core.ViewModels.ErrorOverlayViewModel(text,showButton);
-			await NavigationManager.OpenDialog<Core.ViewModels.ErrorOverlayViewModel>("ErrorOverlay", vm);
+			var vm = new ErrorOverlayViewModel(text,showButton);
+			await NavigationManager.OpenDialog<ErrorOverlayViewModel>("ErrorOverlay", vm);
 		}
 
         public async Task<Boolean> ShowQuestionAsync(String text, String cancelText, String okText)

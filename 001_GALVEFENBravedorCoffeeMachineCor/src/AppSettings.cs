@@ -24,7 +24,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             set { ChangeProperty(ref _LastTabVisited, value); }
         }
 
-        public static Task<AppSettings> GetAsync(IDatabase database, int id)
+        public static Task<AppSettings> GetAsync(IDatabase database, int id = 0)
         {
             // The id is cast to object to reach the base lookup, which accepts a key of any type.
             return DataObject<AppSettings>.GetAsync(database, (object)id);

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Threading;
-using GALVEFEN.MobileFramework.Core;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core

@@ -24,6 +24,22 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             SetNavigationBar(this, title, image, page, rightButtonsCfg, barVisible);
         }
 
+        public BaseViewModel(string title, string leftButtonCommand, string rightButton3Command, object startupData, bool visibleHeader)
+            : this(title, leftButtonCommand, rightButton3Command, null, visibleHeader)
+        {
+        }
+
+        public BaseViewModel(string title, string NavBarImage, string Image, RightButtonsConfig RightButtonsConfig, bool? MenuEnabled)
+            : this(title, NavBarImage, Image, RightButtonsConfig, true)
+        {
+            NavigationBar.IsMenuEnabled = MenuEnabled ?? true;
+        }
+
+        public BaseViewModel(string title, string leftButtonIcon, string backPage)
+            : this(title, leftButtonIcon, backPage, null, true)
+        {
+        }
+
         /// <summary>
         /// Configures a navigation bar. The back button shows only when image is non-empty; the
         /// title hides when empty or when the edit text is shown.
@@ -86,19 +102,6 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                         rightButtonsCfg.RightButton3TapAction();
                 });
             }
-        }
-
-        /// <summary>
-        /// Wraps a parameterless action; any command parameter is ignored.
-        /// </summary>
-        public static ICommand CreateCommand(Action action)
-        {
-            return CreateCommand<object>(obj => action());
-        }
-
-        public static ICommand CreateCommand<T>(Action<T> action)
-        {
-            return Command<T>.of(obj => action(obj));
         }
 
         public class RightButtonsConfig

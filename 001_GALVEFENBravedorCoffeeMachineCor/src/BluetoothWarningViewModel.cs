@@ -3,10 +3,7 @@ using System.Windows.Input;
 
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Services;
-using GALVEFEN.MobileFramework.Exceptions;
 
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Services;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Manager;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.MobileFramework.Services;
 
-using GALVEFEN.Bravedor.Common.Domain.FileData;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {

@@ -1,4 +1,3 @@
-using GALVEFEN.MobileFramework.Exceptions;
 using System;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core

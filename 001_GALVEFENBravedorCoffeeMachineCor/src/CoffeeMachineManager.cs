@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 
-using GALVEFEN.Bravedor.Common.Interfaces;
 
 using System.Threading;
 
@@ -696,9 +695,9 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             return result;
         }
 
-        public async Task WaitForStatus(MachineState desiredStatus, CancellationToken token, TimeSpan timeout, bool throwException)
+        public async Task WaitForStatus(MachineState desiredStatus, CancellationToken token, TimeSpan timeout, bool throwsTimeoutException = true)
         {
-            await GALVEFEN.MobileFramework.AsyncUtilities.WaitFor(() => this.Status == desiredStatus, token, timeout, throwException);
+            await GALVEFEN.MobileFramework.AsyncUtilities.WaitFor(() => this.Status == desiredStatus, token, timeout, throwsTimeoutException);
         }
 
         public async Task WaitForNotStatus(MachineState desiredStatus, CancellationToken token, TimeSpan timeout, bool throwException)

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using GALVEFEN.Bravedor.Common;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Services;
-using GALVEFEN.MobileFramework.Extensions;
 using System.Threading;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core

@@ -1,5 +1,4 @@
 using GALVEFEN.MobileFramework.MVVM;
-using GALVEFEN.MobileFramework.Resources;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 using System.Windows.Input;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;

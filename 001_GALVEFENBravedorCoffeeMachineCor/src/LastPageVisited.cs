@@ -60,7 +60,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         /// <returns>The asynchronous.</returns>
         /// <param name="database">Database.</param>
         /// <param name="entryId">Entry identifier.</param>
-        public static Task<LastPageVisited> GetAsync(IDatabase database, int entryId)
+        public static Task<LastPageVisited> GetAsync(IDatabase database, int entryId = 0)
         {
             // The key is boxed to object for the generic lookup. Returns null when no entry has
             // that id.

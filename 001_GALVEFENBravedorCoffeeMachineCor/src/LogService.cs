@@ -3,11 +3,8 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 
 using GALVEFEN.MobileFramework.Services;
-using GALVEFEN.MobileFramework.Settings;
-using GALVEFEN.MobileFramework.Azure;
 using GALVEFEN.MobileFramework.MVVM;
 
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Services;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {

@@ -1,6 +1,5 @@
 using GALVEFEN.Bravedor.Common;
-using GALVEFEN.Bravedor.Common.SSO;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Utils;
+using static GALVEFEN.Bravedor.Common.SSO;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.MobileFramework.Bindings;
 using GALVEFEN.MobileFramework.Data;

@@ -1,10 +1,9 @@
 using System;
 using GALVEFEN.MobileFramework.Bindings;
-using GALVEFEN.MobileFramework.Logging;
 using GALVEFEN.MobileFramework.Navigation;
 using GALVEFEN.MobileFramework.Services;
 using GALVEFEN.Bravedor.Common;
-using GALVEFEN.Bravedor.Common.SSO;
+using static GALVEFEN.Bravedor.Common.SSO;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 using GALVEFEN.MobileFramework.Data;
 using System.Threading.Tasks;

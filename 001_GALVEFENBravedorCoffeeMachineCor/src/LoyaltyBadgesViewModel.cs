@@ -3,10 +3,8 @@ using System.Linq;
 using System.Text;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Services;
-using GALVEFEN.MobileFramework.Streaming;
-using GALVEFEN.MobileFramework.Streaming.StaticData;
 using GALVEFEN.Bravedor.Common;
-using GALVEFEN.Bravedor.Common.Loyalty;
+using static GALVEFEN.Bravedor.Common.Loyalty;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {

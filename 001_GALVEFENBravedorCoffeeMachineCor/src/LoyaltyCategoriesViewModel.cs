@@ -8,7 +8,7 @@ using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Navigation;
 using GALVEFEN.MobileFramework.Services;
 using GALVEFEN.Bravedor.Common;
-using GALVEFEN.Bravedor.Common.Loyalty;
+using static GALVEFEN.Bravedor.Common.Loyalty;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {
@@ -74,7 +74,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
         #region Constructor
         public LoyaltyCategoriesViewModel()
-            : base (BravedorResources.GetString("NavBar_LoyaltyCategories"), "menu", "menu", new RightButtonsConfig() { RightButton3Image = "filter", RightButton3TapAction = () => AppContext.Instance.NavigationManager.OpenContextMenu<LoyaltyContextMenuViewModel>("LoyaltyContextMenu", new LoyaltyContextMenuViewModel() { ItemSelected = LoyaltyContextMenuViewModel.LoyaltyContextMenuItemSelected.Goals})})
+            : base (BravedorResources.GetString("NavBar_LoyaltyCategories"), "menu", "menu", new BaseViewModel.RightButtonsConfig() { RightButton3Image = "filter", RightButton3TapAction = () => AppContext.Instance.NavigationManager.OpenContextMenu<LoyaltyContextMenuViewModel>("LoyaltyContextMenu", new LoyaltyContextMenuViewModel() { ItemSelected = LoyaltyContextMenuViewModel.LoyaltyContextMenuItemSelected.Goals})})
         {
             loyaltyCategoryNames = new List<string>();
             categoryObjectives = new List<LoyaltyCategoryObjective>();

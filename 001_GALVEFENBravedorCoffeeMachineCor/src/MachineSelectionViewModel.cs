@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 using System;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Utils;
 using GALVEFEN.MobileFramework.Bindings;
 using GALVEFEN.Bravedor.Common.DRS;
 using System.Threading.Tasks;

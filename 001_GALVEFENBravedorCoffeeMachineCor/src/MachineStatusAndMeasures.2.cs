@@ -3,7 +3,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 	/// <summary>
 	/// Raw single-byte readings, 0 to 255.
 	/// </summary>
-	public struct MachineStatusAndMeasures
+	public partial struct MachineStatusAndMeasures
 	{
 		public byte TemperaturaA;
 		public byte TemperaturaB;

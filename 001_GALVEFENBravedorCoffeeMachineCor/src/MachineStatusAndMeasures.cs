@@ -7,7 +7,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
     /// Snapshot of the machine's inputs, outputs, mode, temperatures, dispensed water and boiler
     /// powers; StatoMacchina is derived from the mode and internal step, not stored.
     /// </summary>
-    public struct MachineStatusAndMeasures
+    public partial struct MachineStatusAndMeasures
     {
         public DigitalInputStates StatoIngressiDigitali; //inputs
         public DigitalOutputStates StatoUsciteDigitali; //outputs

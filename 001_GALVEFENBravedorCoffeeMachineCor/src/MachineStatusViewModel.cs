@@ -4,7 +4,6 @@ using GALVEFEN.MobileFramework.Services;
 using System.Threading.Tasks;
 
 using GALVEFEN.MobileFramework;
-using GALVEFEN.MobileFramework.UI;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core

@@ -60,6 +60,10 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                 }
                 return selected.Value;
             }
+            set
+            {
+                SelectedItem = Items.FirstOrDefault(i => EqualityComparer<K>.Default.Equals(i.Value, value));
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -1,4 +1,3 @@
-using GALVEFEN.MobileFramework.I18N;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Services;
 using System;

@@ -1,6 +1,4 @@
 using System.Linq;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Models;
-using GALVEFEN.MobileFramework.Controls;
 using GALVEFEN.MobileFramework.MVVM;
 using System.Threading.Tasks;
 using GALVEFEN.MobileFramework.Data;

@@ -1,6 +1,4 @@
-using GALVEFEN.MobileFramework.ComponentModel;
 using GALVEFEN.MobileFramework.Data;
-using GALVEFEN.MobileFramework.Logging;
 using System.Collections.Generic;
 using System.Linq;
 using System;

@@ -3,7 +3,7 @@ using System.Net;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using GALVEFEN.Bravedor.Common;
-using GALVEFEN.Bravedor.Common.RecipesFeed;
+using static GALVEFEN.Bravedor.Common.RecipesFeed;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.MobileFramework.MVVM;
 
@@ -71,7 +71,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 			ShowWait = true;
 
 			// The feed address comes from resources and the current culture is passed with it.
-			var bannerFeedInfo = await RecipeFeed.ReadFeed(BravedorResources.GetString("RecipesURL"), BravedorResources.GetCulture());
+			var bannerFeedInfo = await RecipesFeed.ReadFeed(BravedorResources.GetString("RecipesURL"), BravedorResources.GetCulture(), null);
 
 			BannerText = WebUtility.UrlDecode(bannerFeedInfo.BannerTitle);
 

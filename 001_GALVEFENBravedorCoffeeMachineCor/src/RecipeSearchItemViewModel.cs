@@ -1,4 +1,3 @@
-using GALVEFEN.Bravedor.Common.Domain.FileData;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.MobileFramework.MVVM;
 

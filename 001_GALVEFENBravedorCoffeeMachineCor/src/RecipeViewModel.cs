@@ -4,12 +4,8 @@ using System.Collections.Generic;
 using System.Text;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.Bravedor.Common;
-using GALVEFEN.Bravedor.Common.Monitoring;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.CoffeeMachineManagement;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GALVEFEN.Bravedor.Common.Service.Brew;
-using GALVEFEN.Bravedor.Common.Service.Analytics;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {

@@ -1,6 +1,5 @@
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {
-	using GALVEFEN.Bravedor.CoffeeMachine.Core.Services;
 	using GALVEFEN.MobileFramework.MVVM;
 
 	public class RecipesItemViewModel : ListViewModelItem

@@ -1,14 +1,11 @@
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {
-	using GALVEFEN.Bravedor.CoffeeMachine.Core.Extensions;
 	using System;
 	using System.Collections.Generic;
 	using System.Threading;
 	using System.Windows.Input;
 	using System.Linq;
 	using System.Threading.Tasks;
-    using GALVEFEN.Bravedor.CoffeeMachine.Core.Notifications;
-    using GALVEFEN.Bravedor.CoffeeMachine.Core.Services;
 
     public class RecipesViewModel : BaseListViewModel<RecipesItemViewModel>
 	{
@@ -111,7 +108,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		/// </summary>
 		/// <param name="mode">The mode.</param>
 		public RecipesViewModel(ShowMode mode)
-			: base(BravedorResources.GetString("NavBar_Home"), "menu", "menu", new RightButtonsConfig { RightButton1Image = "power_button" }, subTitleVisibility: true)
+			: base(BravedorResources.GetString("NavBar_Home"), "menu", "menu", new BaseViewModel.RightButtonsConfig { RightButton1Image = "power_button" }, subTitleVisibility: true)
 		{
 			// Custom and Main have no menu entry of their own, so the context menu shows All for
 			// them.

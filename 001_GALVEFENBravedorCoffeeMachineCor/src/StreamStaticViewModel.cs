@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Services;
-using GALVEFEN.MobileFramework.Streaming;
-using GALVEFEN.MobileFramework.Streaming.StaticData;
 using GALVEFEN.Bravedor.Common;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core

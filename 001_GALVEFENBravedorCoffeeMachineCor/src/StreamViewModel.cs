@@ -7,8 +7,8 @@ using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GALVEFEN.Bravedor.Common.LocatorFeed;
-using GALVEFEN.Bravedor.Common.RecipesFeed;
+using static GALVEFEN.Bravedor.Common.LocatorFeed;
+using static GALVEFEN.Bravedor.Common.RecipesFeed;
 using GALVEFEN.Bravedor.Common;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using GALVEFEN.MobileFramework.MVVM;
-using GALVEFEN.MobileFramework.Resources;
 using System.Threading.Tasks;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 using GALVEFEN.MobileFramework.Navigation;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using GALVEFEN.MobileFramework.Logger;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {

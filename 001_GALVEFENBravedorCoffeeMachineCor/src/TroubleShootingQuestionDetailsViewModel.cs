@@ -11,7 +11,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
     /// Lists the support questions of one category; each item's answer is expanded or collapsed on
     /// its own through SetVisibleAnswer.
     /// </summary>
-    public class TroubleShootingQuestionDetailsViewModel : GALVEFEN.MobileFramework.MVVM.BaseViewModel, IListViewModel<TroubleShootingQuestionDetailViewModelItem>
+    public class TroubleShootingQuestionDetailsViewModel : BaseViewModel, IListViewModel<TroubleShootingQuestionDetailViewModelItem>
     {
         #region Variables
 
@@ -41,7 +41,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             typeQuestion = TypologyQuestionSelected;
             // Built once here; later changes to the shared list are not picked up by this screen.
             listQuestion = getListItemByCsv();
-            SetVisibleAnswer = this.CreateCommand<TroubleShootingQuestionDetailViewModelItem>((TroubleShootingQuestionDetailViewModelItem obj) =>
+            SetVisibleAnswer = CreateCommand<TroubleShootingQuestionDetailViewModelItem>((TroubleShootingQuestionDetailViewModelItem obj) =>
             {
                     setVisibleAnswer(obj);
             }); 

@@ -105,7 +105,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		/// <summary>
 		/// Restituisce l'utente per id.
 		/// </summary>
-		public static Task<User> GetAsync(IDatabase database, int userID)
+		public static Task<User> GetAsync(IDatabase database, int userID = 0)
 		{
 			return GetAsync(database, (object)userID);
 		}

@@ -43,6 +43,11 @@ namespace GALVEFEN.MobileFramework.MVVM
             Bind(target, viewModel, property as LambdaExpression, bindingAdapter);
         }
 
+        public static void Bind<T>(object target, INotifyPropertyChanged viewModel, Expression<Func<T>> property, Action<T> handler)
+        {
+            Bind(target, viewModel, property, new DefaultBindingAdapter<T>(handler));
+        }
+
         /// <summary>
         /// The lambda body must be a plain member access such as () =&gt; vm.Name; only the last
         /// member name is used, so nested paths bind by their final name.

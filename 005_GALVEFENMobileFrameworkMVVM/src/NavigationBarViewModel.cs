@@ -8,7 +8,8 @@ namespace GALVEFEN.MobileFramework.MVVM
         Default,
         Light,
         Dark,
-        Accent
+        Accent,
+        Image
     }
 
     /// <summary>

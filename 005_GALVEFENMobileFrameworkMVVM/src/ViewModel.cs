@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.Collections.Generic;
 
 using System.Runtime.CompilerServices;
+using System.Windows.Input;
+using GALVEFEN.MobileFramework.Bindings;
 
 namespace GALVEFEN.MobileFramework.MVVM
 {
@@ -31,7 +33,7 @@ namespace GALVEFEN.MobileFramework.MVVM
         /// Call to fire PropertyChanged event
         /// </summary>
         /// <param name="propertyName">Name of the property</param>
-        protected void NotifyPropertyChanged(String propertyName)
+        protected void NotifyPropertyChanged([CallerMemberName] String propertyName = null)
         {
             // Copying the delegate first keeps a handler removed on another thread from causing a
             // null call between the check and the invoke.
@@ -112,6 +114,19 @@ namespace GALVEFEN.MobileFramework.MVVM
                 }
             }
             disposed = true;
+        }
+
+        /// <summary>
+        /// Wraps a parameterless action; any command parameter is ignored.
+        /// </summary>
+        public static ICommand CreateCommand(Action action)
+        {
+            return CreateCommand<object>(obj => action());
+        }
+
+        public static ICommand CreateCommand<T>(Action<T> action)
+        {
+            return Command<T>.of(obj => action(obj));
         }
 
         public virtual void AttachView() { }

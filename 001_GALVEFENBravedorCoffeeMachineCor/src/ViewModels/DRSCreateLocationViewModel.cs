@@ -140,11 +140,11 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
       ShowLoader = false;
 
       // The selection screen receives the plans, the new place and "Recipes" as its back page.
-      var vm = new DRSReplenishment.DRSSelectDRSViewModel(drsForThisDevice, locationCreated, "Recipes")
+      var vm = new DRSSelectDRSViewModel(drsForThisDevice, locationCreated, "Recipes")
       {
       };
 
-      await AppContext.Instance.NavigationManager.NavigateTo<DRSReplenishment.DRSSelectDRSViewModel>("DRSSelectDRS", vm);
+      await AppContext.Instance.NavigationManager.NavigateTo<DRSSelectDRSViewModel>("DRSSelectDRS", vm);
 
     }
   }

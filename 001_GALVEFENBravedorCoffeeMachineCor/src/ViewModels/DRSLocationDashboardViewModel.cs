@@ -16,6 +16,8 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
     /// </summary>
     public class DRSLocationDashboardViewModel : BaseViewModel
     {
+        public const string Name = "DRSLocationDashboard";
+
         private DRSWorkflowViewModel drsWorkflowViewModel;
 
         List<DRSSlotInfo> slots;
@@ -115,7 +117,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
         /// <summary>
         /// DRS Dashboard initializer
         /// </summary>
-        public DRSLocationDashboardViewModel(string navBarLabel, string locationUUID, string backPage, bool showUpdateStockNowButton = false) : base(navBarLabel, "back", backPage, null, true)
+        public DRSLocationDashboardViewModel(string navBarLabel, string locationUUID, string originPage, bool showUpdateStockNowButton = false, bool fromPayment = false, bool isSecondStep = false) : base(navBarLabel, "back", originPage, null, true)
         {
             // All four sections start collapsed; LoadLocationInfo removes the ones that do not
             // apply once the service state is known.

@@ -1,7 +1,5 @@
 using System;
-using GALVEFEN.MobileFramework.Commands;
 using System.Windows.Input;
-using GALVEFEN.MobileFramework.Helpers;
 using System.Threading.Tasks;
 using GALVEFEN.Bravedor.Common;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using GALVEFEN.Bravedor.Common;
 using GALVEFEN.Bravedor.Common.DRS;
-using GALVEFEN.Bravedor.Common.Protocol.RPC.NET;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
 {

@@ -53,6 +53,11 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
          NavigationBar.BackTapped = CreateCommand(() => { OnCancel(); });
       }
 
+      public DRSReplenishmentWebViewModel(GALVEFEN.Bravedor.Common.DRS.DRS.DRSLocationInfo location, string webCode, string webViewUrl, string webViewTitle, string machineType, string backendUrl, string originViewCode)
+          : this(webViewTitle, webViewUrl, null, location, machineType, backendUrl, originViewCode)
+      {
+      }
+
       async void OnCancel()
       {
          // With no DRS list to choose from, cancel goes straight to Recipes; otherwise it returns

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using GALVEFEN.MobileFramework.MVVM;
-using GALVEFEN.Bravedor.Common.Protocol.RPC.NET;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
 {

@@ -5,18 +5,17 @@ using System.Text;
 using System.Threading.Tasks;
 using GALVEFEN.MobileFramework.MVVM;
 using System.Windows.Input;
-using GALVEFEN.MobileFramework.MVVM.Navigation;
 using GALVEFEN.MobileFramework;
-using Bravedor.CoffeeMachine.Core;
 using GALVEFEN.Bravedor.Common;
-using Bravedor.Common;
 using GALVEFEN.Bravedor.Common.DRS;
-using GALVEFEN.Bravedor.Common.DRS.DRS;
+using static GALVEFEN.Bravedor.Common.DRS.DRS;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
 {
     public class DRSSetStockViewModel : BaseListViewModel<DRSStockItemViewModel>
     {
+        public const string Name = "DRSSetStock";
+
         private List<DRSSlotInfo> slots = new List<DRSSlotInfo>();
         private GALVEFEN.Bravedor.Common.DRS.DRS.DRSLocationInfo locationInfo;
         private bool stockUpdateAfterPushNotification;

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.Bravedor.Common;
 using GALVEFEN.Bravedor.Common.DRS;
-using GALVEFEN.Bravedor.Common.DRS.Types;
-using GALVEFEN.Bravedor.Common.DRS.ExtensionMethods;
 
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
 {
@@ -22,7 +20,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
 		/// returns to Recipes without a dialog. UserTriggered shows a message and returns to
 		/// DRSReplenishment or the location dashboard.
 		/// </summary>
-		public enum WorkflowType { MachineTriggered, UserTriggered }
+		public enum WorkflowType { MachineTriggered, UserTriggered, Pairing }
 
 		public DRSWorkflowViewModel ()
 		{
