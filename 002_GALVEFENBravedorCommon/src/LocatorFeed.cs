@@ -10,9 +10,9 @@ namespace GALVEFEN.Bravedor.Common
     {
 		#region Attributes
 
-        private const string URL_BASE = "https://www.coffee-locator.example";
+        private static readonly string URL_BASE = Environment.GetEnvironmentVariable("BRAVEDOR_SERVER") is string s ? s + "/locator" : "https://www.coffee-locator.example";
 		private const int STATUS_OK = 200;
-		private const string URL_NEWS_SEARCH = "https://www.coffee-locator.example/locator/v1/inspiring/search";
+		private static readonly string URL_NEWS_SEARCH = URL_BASE + "/locator/v1/inspiring/search";
 
 		public class LocatorNews
 		{
@@ -173,6 +173,7 @@ namespace GALVEFEN.Bravedor.Common
 				// URL until ResetCache is called.
 				if (locatorCategories != null)
 					return locatorCategories;
+				urlFeed = urlFeed.Replace("https://www.coffee-locator.example", URL_BASE);
 				var sr = new SearchRequest("API_TOKEN_PLACEHOLDER", language, 0, 30, new string[]{ "homepage" });
                 // The cache field is assigned before the requests run, so a concurrent call during
                 // the await can get this list while it is still being filled.

@@ -27,10 +27,10 @@ namespace GALVEFEN.Bravedor.Common
         /// All endpoint URLs derive from this base, so changing it redirects Login, Check and
         /// Register together.
         /// </summary>
-        private const string URL_BASE = @"https://loyalty-dev.example";
-        private const string URL_LOGIN = URL_BASE + @"/api/v2.0/Login";
-        private const string URL_CHECK = URL_BASE + @"/api/v2.0/Check";
-        private const string URL_REGISTER = URL_BASE + @"/api/v2.0/Register";
+        private static readonly string URL_BASE = Environment.GetEnvironmentVariable("BRAVEDOR_SERVER") is string s ? s + "/loyalty" : @"https://loyalty-dev.example";
+        private static readonly string URL_LOGIN = URL_BASE + @"/api/v2.0/Login";
+        private static readonly string URL_CHECK = URL_BASE + @"/api/v2.0/Check";
+        private static readonly string URL_REGISTER = URL_BASE + @"/api/v2.0/Register";
 
         #region JSON InputParameters
 

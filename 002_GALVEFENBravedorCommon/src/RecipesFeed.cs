@@ -117,6 +117,7 @@ namespace GALVEFEN.Bravedor.Common
             {
                 if (recipeFeed != null)
                     return recipeFeed;
+                urlRecipes = urlRecipes.Replace("https://www.coffee-recipes.example", URL_BASE);
                 var recipesRoot = await RestAPI.GetRequestAsync<RecipesRoot>(string.Format(urlRecipes, language));
                 if (recipesRoot.status.code != STATUS_OK)
                     throw new Exception(String.Format("Error reading Recipes feed on url '{0}': {1} - {2}", URL, recipesRoot.status.code, recipesRoot.status.message));
@@ -152,11 +153,11 @@ namespace GALVEFEN.Bravedor.Common
 
         #region Constants
 
-        const string URL_BASE = "https://www.coffee-recipes.example";
+        static readonly string URL_BASE = Environment.GetEnvironmentVariable("BRAVEDOR_SERVER") is string s ? s + "/recipes" : "https://www.coffee-recipes.example";
 #if Old
-        const string OLD = URL_BASE + "/wps/wcm/connect/bravedor_com/API/ricette_all?subtype=json,bravedor_com/machines_app_json/all/y5";
+        static readonly string OLD = URL_BASE + "/wps/wcm/connect/bravedor_com/API/ricette_all?subtype=json,bravedor_com/machines_app_json/all/y5";
 #endif
-        const string URL = URL_BASE + "/wps/wcm/connect/{0}/community/recipes?presentationtemplate=bravedor_com/ricette/lista_ricette_json&subtype=json&categ=bravedor_com/Circolo_Recipes_Category/all,bravedor_com/machines_app_json/all/y5milk";
+        static readonly string URL = URL_BASE + "/wps/wcm/connect/{0}/community/recipes?presentationtemplate=bravedor_com/ricette/lista_ricette_json&subtype=json&categ=bravedor_com/Circolo_Recipes_Category/all,bravedor_com/machines_app_json/all/y5milk";
         const int STATUS_OK = 200;
 
         #endregion Constants

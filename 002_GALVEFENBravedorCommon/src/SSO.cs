@@ -163,7 +163,7 @@ namespace GALVEFEN.Bravedor.Common
         /// <summary>
         /// SSO end point base url
         /// </summary>
-        private static string URL_BASE = "https://sso.brand.example";
+        private static string URL_BASE = Environment.GetEnvironmentVariable("BRAVEDOR_SERVER") is string s ? s + "/sso" : "https://sso.brand.example";
 
         /// <summary>
         /// SSO login end point url

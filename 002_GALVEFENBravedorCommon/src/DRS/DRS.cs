@@ -15,7 +15,7 @@ namespace GALVEFEN.Bravedor.Common.DRS
         /// </summary>
         static string HEADER_AUTHORIZATION = "Authorization";
 
-        static string BASE_URL = "https://services.example/api/mobile";
+        static string BASE_URL = (Environment.GetEnvironmentVariable("BRAVEDOR_SERVER") is string s ? s + "/services" : "https://services.example") + "/api/mobile";
 
 
         static string GET_AVAILABLE_DRS = "/drs";
