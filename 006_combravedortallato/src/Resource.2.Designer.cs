@@ -5,7 +5,7 @@ namespace com.bravedor.tallato {
     
     public partial class Resource {
         
-        public class Color {
+        public partial class Color {
             
             // aapt resource value: 0x7f0700bf
             public const int DisabledButtonBg = 2131165375;

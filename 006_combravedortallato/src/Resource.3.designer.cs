@@ -5,7 +5,7 @@ namespace com.bravedor.tallato
 	public partial class Resource
 	{
 		
-		public class Dimension
+		public partial class Dimension
 		{
 			
 			public const int abc_action_bar_content_inset_material = 2131230773;
