@@ -237,7 +237,7 @@ namespace GALVEFEN.MobileFramework.Navigation
 			foreach (var pageCell in this.pageCells)
 				pageCell.Dispose();
 
-			foreach (var dialogTask in this.dialogTasks)
+			foreach (var dialogTask in this.dialogTasks.ToList())
 				dialogTask.SetResult(false);
 
 			if(this.barCell != null)
@@ -401,7 +401,7 @@ namespace GALVEFEN.MobileFramework.Navigation
 		{
 			while (await this.dialogPop()) ;
 
-			foreach (var item in this.dialogTasks)
+			foreach (var item in this.dialogTasks.ToList())
 				item.SetResult(false);
 
 			this.dialogTasks.Clear();
