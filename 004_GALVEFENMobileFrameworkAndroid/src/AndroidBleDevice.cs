@@ -178,7 +178,7 @@ namespace GALVEFEN.MobileFramework.Android
                     // Waits up to 10 seconds for the callback to report Disconnected before
                     // closing; any exception, including a timeout, is swallowed so disconnect
                     // never throws.
-                    await AsyncUtilities.WaitFor(() => State == ProfileState.Disconnected, token, TimeSpan.FromSeconds(10));
+                    await AsyncUtilities.WaitFor(() => State == ProfileState.Disconnected, token, TimeSpan.FromSeconds(10), true);
                     gatt.Close();
                     gatt = null;
                 }

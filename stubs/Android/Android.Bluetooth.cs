@@ -1,0 +1,88 @@
+// Stand-in for the Android platform: Android.Bluetooth. The adapter is enabled and no device is in
+// range, so scans find nothing and no GATT connection is ever made.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Java.Util;
+
+namespace Android.Bluetooth
+{
+	[Flags] public enum GattProperty { Read = 2, WriteNoResponse = 4, Write = 8, Notify = 16, Indicate = 32 }
+	public enum GattStatus { Success = 0, Failure = 257 }
+	public enum GattWriteType { NoResponse = 1, Default = 2 }
+	public enum ProfileState { Disconnected = 0, Connecting = 1, Connected = 2, Disconnecting = 3 }
+
+	public sealed class BluetoothAdapter : Java.Lang.Object
+	{
+		public interface ILeScanCallback { void OnLeScan(BluetoothDevice device, int rssi, byte[] scanRecord); }
+		public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
+		public bool IsEnabled => true;
+		public string Address => "02:00:00:00:00:00";
+		public bool StartLeScan(ILeScanCallback callback) => true;
+		public bool StartLeScan(UUID[] serviceUuids, ILeScanCallback callback) => true;
+		public void StopLeScan(ILeScanCallback callback) { }
+	}
+
+	public sealed class BluetoothDevice : Java.Lang.Object
+	{
+		BluetoothDevice() { }
+		public string Address { get; private set; }
+		public string Name { get; private set; }
+		public BluetoothGatt ConnectGatt(Context context, bool autoConnect, BluetoothGattCallback callback) => new BluetoothGatt();
+	}
+
+	public sealed class BluetoothGatt : Java.Lang.Object
+	{
+		internal BluetoothGatt() { }
+		public IList<BluetoothGattService> Services { get; } = new List<BluetoothGattService>();
+		public void Close() { }
+		public bool Connect() => false;
+		public void Disconnect() { }
+		public bool DiscoverServices() => false;
+		public bool SetCharacteristicNotification(BluetoothGattCharacteristic characteristic, bool enable) => false;
+		public bool WriteCharacteristic(BluetoothGattCharacteristic characteristic) => false;
+		public bool WriteDescriptor(BluetoothGattDescriptor descriptor) => false;
+	}
+
+	public abstract class BluetoothGattCallback : Java.Lang.Object
+	{
+		public virtual void OnCharacteristicChanged(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic) { }
+		public virtual void OnCharacteristicRead(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status) { }
+		public virtual void OnCharacteristicWrite(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status) { }
+		public virtual void OnConnectionStateChange(BluetoothGatt gatt, GattStatus status, ProfileState newState) { }
+		public virtual void OnDescriptorRead(BluetoothGatt gatt, BluetoothGattDescriptor descriptor, GattStatus status) { }
+		public virtual void OnDescriptorWrite(BluetoothGatt gatt, BluetoothGattDescriptor descriptor, GattStatus status) { }
+		public virtual void OnReadRemoteRssi(BluetoothGatt gatt, int rssi, GattStatus status) { }
+		public virtual void OnReliableWriteCompleted(BluetoothGatt gatt, GattStatus status) { }
+		public virtual void OnServicesDiscovered(BluetoothGatt gatt, GattStatus status) { }
+	}
+
+	public class BluetoothGattService : Java.Lang.Object
+	{
+		public UUID Uuid { get; }
+		public IList<BluetoothGattCharacteristic> Characteristics { get; } = new List<BluetoothGattCharacteristic>();
+	}
+
+	public class BluetoothGattCharacteristic : Java.Lang.Object
+	{
+		byte[] value;
+		readonly List<BluetoothGattDescriptor> descriptors = new List<BluetoothGattDescriptor>();
+		public UUID Uuid { get; }
+		public GattProperty Properties { get; }
+		public BluetoothGattService Service { get; }
+		public GattWriteType WriteType { get; set; } = GattWriteType.Default;
+		public byte[] GetValue() => value;
+		public bool SetValue(byte[] value) { this.value = value; return true; }
+		public BluetoothGattDescriptor GetDescriptor(UUID uuid) => descriptors.Find(d => d.Uuid.Equals(uuid));
+	}
+
+	public class BluetoothGattDescriptor : Java.Lang.Object
+	{
+		byte[] value;
+		public static IList<byte> EnableNotificationValue => new byte[] { 1, 0 };
+		public UUID Uuid { get; }
+		public bool SetValue(byte[] value) { this.value = value; return true; }
+	}
+}
+
+namespace Android.Bluetooth.LE { class Marker { } }
