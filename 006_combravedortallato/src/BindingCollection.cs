@@ -11,7 +11,6 @@ using Android.Support.V4.View;
 using Android.Views;
 using Android.Widget;
 using Android.App;
-using GALVEFEN.MobileFramework.Collections;
 using Android.Content;
 using Android.Support.V7.Widget;
 using System.Reflection;

@@ -7,9 +7,7 @@ using GALVEFEN.MobileFramework.Android;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Bindings;
-using GALVEFEN.MobileFramework.CommandHandlers;
 using Android.Graphics.Drawables;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Native;
 using Android.Graphics;
 
 namespace com.bravedor.tallato

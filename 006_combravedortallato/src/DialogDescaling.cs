@@ -7,10 +7,8 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Type;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.MobileFramework.Android;
-using GALVEFEN.MobileFramework.Helpers;
 using GALVEFEN.MobileFramework.MVVM;
 
 namespace com.bravedor.tallato

@@ -12,7 +12,6 @@ using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Android;
 
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
-using GALVEFEN.MobileFramework.Core;
 using Android.Text;
 using Android.Views.Animations;
 using System.Collections.Generic;

@@ -11,9 +11,7 @@ using Android.Views.Animations;
 using Android.Views.InputMethods;
 using Android.Widget;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Configuration;
 using GALVEFEN.MobileFramework.Android;
-using GALVEFEN.MobileFramework.Domain;
 using GALVEFEN.MobileFramework.MVVM;
 
 namespace com.bravedor.tallato

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidAltBeacon.Beacon.Service;
 using GALVEFEN.MobileFramework.Android;
-using GALVEFEN.MobileFramework.Exceptions;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
 

@@ -27,7 +27,6 @@ using GALVEFEN.MobileFramework;
 using Android.OS.Health;
 using Android.Content;
 using GALVEFEN.Bravedor.CoffeeMachine;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Extensions;
 using GALVEFEN.Bravedor.Common;
 using Android.Gms.Auth.Api;
 using Android.Gms.Common.Apis;

@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Widget;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
 using GALVEFEN.MobileFramework.Bindings;
-using GALVEFEN.MobileFramework.CommandHandlers;
 using GALVEFEN.MobileFramework.MVVM;
 using static GALVEFEN.Bravedor.CoffeeMachine.Core.MeMyCupsViewModel;
 using GALVEFEN.MobileFramework.Android;

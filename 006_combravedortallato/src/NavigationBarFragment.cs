@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Views.InputMethods;
 using GALVEFEN.MobileFramework.MVVM;
-using GALVEFEN.MobileFramework.Localization;
 using GALVEFEN.MobileFramework.Android;
 using GALVEFEN.MobileFramework.Navigation;
 using Android.Graphics.Drawables;

@@ -8,7 +8,6 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Type;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.MobileFramework.Android;
 using GALVEFEN.MobileFramework.MVVM;

@@ -13,7 +13,6 @@ namespace com.bravedor.tallato
     using Android.Graphics;
 
     using GALVEFEN.MobileFramework.MVVM;
-    using GALVEFEN.MobileFramework.Async;
     using GALVEFEN.Bravedor.CoffeeMachine.Core;
     using GALVEFEN.MobileFramework.Android;
 

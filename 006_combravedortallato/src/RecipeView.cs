@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Support.V4.View;
 
 using GALVEFEN.MobileFramework;
-using GALVEFEN.MobileFramework.MVVM.DataBindingDroid;
 using GALVEFEN.MobileFramework.Android;
 using System.Linq.Expressions;
 using Com.Android.Datetimepicker.Time;

@@ -11,10 +11,7 @@ using GALVEFEN.Bravedor.CoffeeMachine.Core;
 using Android.Support.Design.Widget;
 using Android.Support.V4.View;
 using Android.Graphics;
-using com.bravedor.tallato.AdapterModels;
 using com.bravedor.tallato.Views;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.AdapterModels;
-using GALVEFEN.MobileFramework.Exceptions;
 using GALVEFEN.MobileFramework.Data;
 
 namespace com.bravedor.tallato

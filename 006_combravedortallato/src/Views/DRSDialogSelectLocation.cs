@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using Android.Graphics;
 using GALVEFEN.MobileFramework;
-using com.bravedor.tallato.Activities;
 using Android.Content;
 
 /* Warning: This comment is part of the designer and should not be removed! 

@@ -2,7 +2,6 @@ using System;
 using com.bravedor.tallato;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Enums;
 using GALVEFEN.MobileFramework;
 using GALVEFEN.MobileFramework.MVVM;
 using GALVEFEN.MobileFramework.Android;

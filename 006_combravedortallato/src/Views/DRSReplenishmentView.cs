@@ -8,7 +8,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using GALVEFEN.Bravedor.CoffeeMachine.Core.Enums;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 using GALVEFEN.MobileFramework.Android;
 using GALVEFEN.MobileFramework.MVVM;

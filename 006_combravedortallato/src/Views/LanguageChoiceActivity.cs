@@ -1,7 +1,6 @@
 using Android.App;
 using Android.OS;
 using Android.Preferences;
-using com.bravedor.wifi.Interfaces;
 using Java.Lang;
 using GALVEFEN.MobileFramework.Android;
 using GALVEFEN.Bravedor.Common;

@@ -3,7 +3,6 @@ using Android.Widget;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
 using GALVEFEN.Bravedor.Common;
 using GALVEFEN.MobileFramework.Android;
-using GALVEFEN.MobileFramework.Application;
 
 using FortySevenDeg.SwipeListView;
 

@@ -7,10 +7,6 @@ using Android.Views;
 using Android.Widget;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
 using GALVEFEN.MobileFramework.Android;
-using GALVEFEN.MobileFramework.Android.Controls;
-using GALVEFEN.MobileFramework.Android.Interfaces;
-using GALVEFEN.MobileFramework.Binding;
-using GALVEFEN.MobileFramework.Controls;
 using com.bravedor.tallato;
 
 namespace com.bravedor.tallato.Views

@@ -120,10 +120,11 @@ namespace GALVEFEN.Bravedor.Common
 
                     this.lastMqttMsgs = new Dictionary<int, MqttMessageType>();
 
+                    var mqttBroker = Environment.GetEnvironmentVariable("BRAVEDOR_MQTT");
                     this.client = new MqttClient(
-                        "ingestion.example",
-                        8883,
-                        true,
+                        mqttBroker != null ? mqttBroker.Split(':')[0] : "ingestion.example",
+                        mqttBroker != null ? int.Parse(mqttBroker.Split(':')[1]) : 8883,
+                        mqttBroker == null,
                         this.caCert, this.clientCert,
                         MqttSslProtocols.TLSv1_2,
                         MqttUserCertificateValidationCallback,
