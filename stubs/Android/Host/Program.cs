@@ -25,6 +25,8 @@ static class Program
 		Host.AppDir = Path.GetFullPath(args[1]);
 		Host.DataDir = Path.GetFullPath(args[2]);
 		Directory.CreateDirectory(Host.DataDir);
+		// The app's own files (its SQLite database) go under the personal folder, as on a device.
+		Environment.SetEnvironmentVariable("HOME", Host.DataDir);
 		new Thread(Looper.MainLooper.Loop) { IsBackground = true, Name = "main" }.Start();
 		OnUi(Host.Start);
 		string line;
