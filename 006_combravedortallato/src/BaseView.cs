@@ -84,6 +84,19 @@ namespace com.bravedor.tallato
             ServiceManager.GetService<IFontManagerService>().ApplyFont(resourceId, view, fontName, TypefaceStyle.Normal);
         }
 
+        protected void ApplyFont(int resourceId, TypefaceStyle style)
+        {
+            ApplyFont(view, resourceId, style);
+        }
+
+        /// <summary>
+        /// Bold gives weight 700, Light 300 and any other style 500.
+        /// </summary>
+        public static void ApplyFont(Android.Views.View view, int resourceId, TypefaceStyle style = TypefaceStyle.Normal)
+        {
+            ApplyFont(view, resourceId, style == TypefaceStyle.Bold ? 700 : style == TypefaceStyle.Light ? 300 : 500);
+        }
+
         protected void ApplyText(int resourceId, string resourceTextKey)
         {
             var findView = this.view.FindViewById(resourceId);

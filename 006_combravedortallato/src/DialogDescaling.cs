@@ -56,15 +56,15 @@ namespace com.bravedor.tallato
 
 			// Each circle handler only reacts to true: a circle once switched on keeps its lit
 			// background even if the flag later turns false.
-			BindManager.Bind<bool>(null, ViewModel, () => ViewModel.IsGreenCircleOn, BindingAdapter.OneWay<bool>(Activity, v => {if(v){
+			BindManager.Bind<bool>(null, ViewModel, () => ViewModel.IsGreenCircleOn, BindingAdapterBase.OneWay<bool>(Activity, v => {if(v){
 						circle_green.SetBackgroundResource(Resource.Drawable.traslucent_circle_up);
 				}}));
 
-			BindManager.Bind<bool>(null, ViewModel, () => ViewModel.IsYellowCircleOn, BindingAdapter.OneWay<bool>(Activity, v => {if(v){
+			BindManager.Bind<bool>(null, ViewModel, () => ViewModel.IsYellowCircleOn, BindingAdapterBase.OneWay<bool>(Activity, v => {if(v){
 						circle_yellow.SetBackgroundResource(Resource.Drawable.traslucent_circle_dn);
 				}}));
 
-			BindManager.Bind<bool>(null, ViewModel, () => ViewModel.IsRedCircleOn, BindingAdapter.OneWay<bool>(Activity, v => {if(v){
+			BindManager.Bind<bool>(null, ViewModel, () => ViewModel.IsRedCircleOn, BindingAdapterBase.OneWay<bool>(Activity, v => {if(v){
 						circle_red.SetBackgroundResource(Resource.Drawable.traslucent_circle_middle);
 				}}));
 

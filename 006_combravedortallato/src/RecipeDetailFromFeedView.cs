@@ -99,7 +99,7 @@ namespace com.bravedor.tallato
 
 			// Clickable follows VideoAvailable so a tap never starts a video that does not exist;
 			// Invisible keeps the placeholder's space in the layout.
-			BindManager.Bind<bool>(clickableImage, ViewModel, () => ViewModel.VideoAvailable, BindingAdapter.OneWay<bool>(Activity, v => {
+			BindManager.Bind<bool>(clickableImage, ViewModel, () => ViewModel.VideoAvailable, BindingAdapterBase.OneWay<bool>(Activity, v => {
 				clickableImage.Clickable = v; 
 				if (v) imagePlaceholder.Visibility = ViewStates.Visible;
 				else imagePlaceholder.Visibility = ViewStates.Invisible;
@@ -108,7 +108,7 @@ namespace com.bravedor.tallato
 			Bindings.BindVisibilityOn (imagePlaceholder, ViewModel, () => ViewModel.VideoAvailable);
 
 			// Bind image
-			BindManager.Bind<byte[]> (image, this.ViewModel, () => this.ViewModel.ImageData, BindingAdapter.OneWay<byte[]> (this.Activity, v => {
+			BindManager.Bind<byte[]> (image, this.ViewModel, () => this.ViewModel.ImageData, BindingAdapterBase.OneWay<byte[]> (this.Activity, v => {
 				// A null image leaves the current picture in place.
 				if (v == null)
 					return;

@@ -103,7 +103,7 @@ namespace com.bravedor.tallato
         {
             Bindings.BindImage(ctlBannerImage, ViewModel, "BannerImage", data => {
                 if (data == null) return null;
-                return GALVEFEN.MobileFramework.Android.Utils.LoadScaledDownBitmapForDisplay ("BannerImageRecipe", (byte[])data, true);
+                return Utils.LoadScaledDownBitmapForDisplay ("BannerImageRecipe", (byte[])data, true);
             });
 
             Bindings.BindText(ctlBannerTitle, ViewModel, () => ViewModel.BannerText);
@@ -171,7 +171,7 @@ namespace com.bravedor.tallato
 				BindManager.Bind (recipeImage, feedRecipe, () => feedRecipe.ImageData, GALVEFEN.MobileFramework.Android.BindingAdapterBase.OneWay <byte[]>(activity, v => {
 					// A missing image leaves the bitmap the view already has.
 					if (v == null) return;
-					var bitmap = GALVEFEN.MobileFramework.Android.Utils.LoadScaledDownBitmapForDisplay (feedRecipe.Title, (byte[])v, true);
+					var bitmap = Utils.LoadScaledDownBitmapForDisplay (feedRecipe.Title, (byte[])v, true);
 					recipeImage.SetImageBitmap (bitmap);
 				}));
                 ServiceManager.GetService<IFontManagerService>().ApplyFont(Resource.Id.recipeText, view, "MuseoSans-300.ttf");

@@ -36,6 +36,9 @@ namespace com.bravedor.tallato
 		static Dictionary<int, Bitmap> WalkthroughPageImages = new Dictionary<int, Bitmap>();
 		static Dictionary<string, Bitmap> bitmapCache = new Dictionary<string, Bitmap>();
 
+		/// <summary>Font weights of the bold and light texts.</summary>
+		public const int FONT_MONT_BOLD = 700, FONT_MONT_LIGHT = 300;
+
 
 
 
@@ -326,8 +329,8 @@ namespace com.bravedor.tallato
 				if (!RecipeImages.ContainsKey(RecipeTypeEnum.DoubleEspresso))
 					RecipeImages[RecipeTypeEnum.DoubleEspresso] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Coffee_CoffeeQuantity_3); 
 				
-				if (!RecipeImages.ContainsKey(RecipeTypeEnum.Cappucino))
-					RecipeImages[RecipeTypeEnum.Cappucino] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Coffee_CoffeeQuantity_4); 
+				if (!RecipeImages.ContainsKey(RecipeTypeEnum.Cappuccino))
+					RecipeImages[RecipeTypeEnum.Cappuccino] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Coffee_CoffeeQuantity_4); 
 				
 				if (!RecipeImages.ContainsKey(RecipeTypeEnum.Macchiato))
 					RecipeImages[RecipeTypeEnum.Macchiato] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Milk_MilkQuantity_2); 
@@ -345,8 +348,8 @@ namespace com.bravedor.tallato
 				if (!RecipeImagesHighRes.ContainsKey(RecipeTypeEnum.DoubleEspresso))
 					RecipeImagesHighRes[RecipeTypeEnum.DoubleEspresso] = await LoadScaledDownBitmapFromResourceAsync(resources, Resource.Drawable.Coffee_CoffeeQuantity_3); 
 				
-				if (!RecipeImagesHighRes.ContainsKey(RecipeTypeEnum.Cappucino))
-					RecipeImagesHighRes[RecipeTypeEnum.Cappucino] = await LoadScaledDownBitmapFromResourceAsync(resources, Resource.Drawable.Coffee_CoffeeQuantity_4); 
+				if (!RecipeImagesHighRes.ContainsKey(RecipeTypeEnum.Cappuccino))
+					RecipeImagesHighRes[RecipeTypeEnum.Cappuccino] = await LoadScaledDownBitmapFromResourceAsync(resources, Resource.Drawable.Coffee_CoffeeQuantity_4); 
 				
 				if (!RecipeImagesHighRes.ContainsKey(RecipeTypeEnum.Macchiato))
 					RecipeImagesHighRes[RecipeTypeEnum.Macchiato] = await LoadScaledDownBitmapFromResourceAsync(resources, Resource.Drawable.Milk_MilkQuantity_3);
@@ -472,8 +475,8 @@ namespace com.bravedor.tallato
 					if (recipeType == RecipeTypeEnum.DoubleEspresso)
 						RecipeImages[RecipeTypeEnum.DoubleEspresso] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Coffee_CoffeeQuantity_3); 
 					
-					if (recipeType == RecipeTypeEnum.Cappucino)
-						RecipeImages[RecipeTypeEnum.Cappucino] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Coffee_CoffeeQuantity_4); 
+					if (recipeType == RecipeTypeEnum.Cappuccino)
+						RecipeImages[RecipeTypeEnum.Cappuccino] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Coffee_CoffeeQuantity_4); 
 					
 					if (recipeType == RecipeTypeEnum.Macchiato)
 						RecipeImages[RecipeTypeEnum.Macchiato] = BitmapFactory.DecodeResource(resources, Resource.Drawable.Milk_MilkQuantity_2); 
@@ -756,7 +759,7 @@ namespace com.bravedor.tallato
 		/// The file name is built from weight. Example: weight 500 gives "MuseoSans-500.ttf", so a
 		/// matching asset must exist for each weight used.
 		/// </summary>
-		public static void ApplyFont(View view, int resourceId, int weight, TypefaceStyle style = TypefaceStyle.Normal)
+		public static void ApplyFont(this View view, int resourceId, int weight, TypefaceStyle style = TypefaceStyle.Normal)
 		{
 			var font = string.Format("MuseoSans-{0}.ttf", weight.ToString());
 
@@ -764,7 +767,7 @@ namespace com.bravedor.tallato
 			fontService.ApplyFont(resourceId, view, font, TypefaceStyle.Normal);
 		}
 
-		public static void ApplyText(View view, int resourceId, string resourceTextKey)
+		public static void ApplyText(this View view, int resourceId, string resourceTextKey)
 		{
 			// the resource (View) I have is not a TextView, but a LinearLayout so I have to FindViewById with typecast to TextView
 			var viewToUpdate = (View)view.FindViewById(resourceId);

@@ -21,6 +21,10 @@ static class Program
 	static int Main(string[] args)
 	{
 		if (args.Length < 3) { Console.Error.WriteLine("usage: AndroidHost APP.dll APP_FOLDER DATA_FOLDER"); return 2; }
+		// The app's packages, managed and native, are found through its own deps.json, as its installer would place them.
+		var deps = new System.Runtime.Loader.AssemblyDependencyResolver(Path.GetFullPath(args[0]));
+		System.Runtime.Loader.AssemblyLoadContext.Default.Resolving += (c, n) => deps.ResolveAssemblyToPath(n) is string p ? c.LoadFromAssemblyPath(p) : null;
+		System.Runtime.Loader.AssemblyLoadContext.Default.ResolvingUnmanagedDll += (a, n) => deps.ResolveUnmanagedDllToPath(n) is string p ? System.Runtime.InteropServices.NativeLibrary.Load(p) : IntPtr.Zero;
 		Host.App = Assembly.LoadFrom(Path.GetFullPath(args[0]));
 		Host.AppDir = Path.GetFullPath(args[1]);
 		Host.DataDir = Path.GetFullPath(args[2]);
