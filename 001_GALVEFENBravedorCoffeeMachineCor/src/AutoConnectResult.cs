@@ -7,6 +7,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 	{
 		Ok,
 		Ko,
-		Aborted
+		Aborted,
+		Connected, SearchTimeout, Disconnected
 	}
 }

@@ -9,6 +9,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		Ristretto = 1,
 		Normal = 2,
 		Lungo = 3,
-		VeryLungo = 4
+		VeryLungo = 4,
+		NotVisible, Espresso, AmericanCoffee
 	}
 }

@@ -9,6 +9,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		Minus3 = 1,
 		Normal = 2,
 		Plus3 = 3,
-		PlusPlus = 4
+		PlusPlus = 4,
+		Low, Optimised, High, SuperHigh, Cold
 	}
 }

@@ -9,6 +9,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		Less = 1,
 		Normal = 2,
 		More = 3,
-		MoreMore = 4
+		MoreMore = 4,
+		NotVisible, Q1, Q2, Q3, Q4
 	}
 }

@@ -7,6 +7,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		/// </summary>
 		Obtained = 0,
 		ToComplete = 1,
-		ToUnlock = 2 
+		ToUnlock = 2,
+		Failed, Completed, Succeeded
 	}
 }

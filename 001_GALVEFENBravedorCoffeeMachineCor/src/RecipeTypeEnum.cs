@@ -10,6 +10,8 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		Cappuccino = 3,
 		LatteMacchiato = 4,
 		HotWater = 5,
-		HotMilk = 6
+		HotMilk = 6,
+		AmericanCoffee, DoubleEspresso, Macchiato, Americano,
+		HOTCOFFEE, HOTRISTRETTO, HOTLUNGO, ICEDCOFFEE, ICEDRISTRETTO, ICEDLUNGO
 	}
 }

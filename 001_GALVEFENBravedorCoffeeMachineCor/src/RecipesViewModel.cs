@@ -12,7 +12,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		/// <summary>
 		/// Mode
 		/// </summary>
-		public enum ShowMode { All, Favorites, Recents, Main, Custom };
+		public enum ShowMode { All, Favorites, Recents, Main, Custom, RecipesInStock_Mode };
 
 		#region PROPERTIES
 

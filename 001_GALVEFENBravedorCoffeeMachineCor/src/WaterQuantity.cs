@@ -7,6 +7,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		/// </summary>
 		Less = 0,
 		Normal = 1,
-		More = 2
+		More = 2,
+		Q1, Q2, Q3
 	}
 }

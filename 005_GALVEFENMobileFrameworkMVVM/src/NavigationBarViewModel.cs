@@ -9,7 +9,10 @@ namespace GALVEFEN.MobileFramework.MVVM
         Light,
         Dark,
         Accent,
-        Image
+        Image,
+        Base,
+        Clear,
+        KolkataDark
     }
 
     /// <summary>

@@ -392,6 +392,58 @@ namespace com.bravedor.tallato
         }
 
 
+        // Forms taking the data context's type, e.g. BindText(id, item, i => i.Name); each binds
+        // by the property's name, like the string overloads above.
+
+        public void Bind<T, V>(View control, T dataContext, Expression<Func<T, V>> property, Action<V> action) where T : INotifyPropertyChanged
+        {
+            Bind(control, dataContext, property, BindingAdapterBase.OneWay<V>(control.Context as Activity, action));
+        }
+
+        public void BindText<T>(int id, T dataContext, Expression<Func<T, string>> property) where T : INotifyPropertyChanged
+        {
+            var control = view.FindViewById<TextView>(id);
+            Bind(control, dataContext, property, BindingAdapterBase.Create(control.Context as Activity, control, () => control.Text, typeof(BindingAdapterTextView)));
+        }
+
+        public void BindHtml<T>(int id, T dataContext, Expression<Func<T, string>> property) where T : INotifyPropertyChanged
+        {
+            var control = view.FindViewById<TextView>(id);
+            Bind<T, string>(control, dataContext, property, v => { if (v != null) control.TextFormatted = Utils.HtmlToTextFormatted(v); });
+        }
+
+        public void BindVisibilityOn<T>(int id, T dataContext, Expression<Func<T, bool>> property) where T : INotifyPropertyChanged
+        {
+            BindVisibilityOn(id, dataContext, ((MemberExpression)property.Body).Member.Name, v => (bool)v);
+        }
+
+        public void BindEnabledOn<T>(int id, T dataContext, Expression<Func<T, bool>> property) where T : INotifyPropertyChanged
+        {
+            var control = view.FindViewById(id);
+            Bind(control, dataContext, property, BindingAdapterBase.Create(control.Context as Activity, control, () => control.Enabled, typeof(BindingAdapterBase), v => (bool)v));
+        }
+
+        public void BindImage<T, V>(int id, T dataContext, Expression<Func<T, V>> property, Func<object, Bitmap> converter) where T : INotifyPropertyChanged
+        {
+            BindImage(view.FindViewById<ImageView>(id), dataContext, property, converter);
+        }
+
+        public void BindImage<T, V>(ImageView control, T dataContext, Expression<Func<T, V>> property, Func<object, Bitmap> converter) where T : INotifyPropertyChanged
+        {
+            BindImage(control, dataContext, ((MemberExpression)property.Body).Member.Name, converter);
+        }
+
+        public void BindImageResource<T, V>(int id, T dataContext, Expression<Func<T, V>> property, Func<object, object> converter) where T : INotifyPropertyChanged
+        {
+            BindImageResource(id, dataContext, ((MemberExpression)property.Body).Member.Name, converter);
+        }
+
+        public void BindTextColor<T, V>(int id, T dataContext, Expression<Func<T, V>> property, Func<object, string> converter) where T : INotifyPropertyChanged
+        {
+            BindTextColor(id, dataContext, ((MemberExpression)property.Body).Member.Name, converter);
+        }
+
+
         public void BindPager<T, K>(int viewPagerId, T dataContext, int pageLayout, Action<BindingCollection, View, K> attach, Action<BindingCollection, View, K> detach) where T : IListViewModel<K>
         {
             var viewPager = view.FindViewById<ViewPager>(viewPagerId);

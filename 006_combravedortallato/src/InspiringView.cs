@@ -89,13 +89,13 @@ namespace com.bravedor.tallato
 				// tab 0. The choice is saved for the next visit.
 				switch (ViewModel.CurrentViewType)
 				{
-					case InspiringViewModel.ViewType.RECIPEFEEDDETAIL:
+					case InspiringViewModel.ViewType.Coffeepedia:
 						lineCoffepedia.Visibility = ViewStates.Visible;
 						pager.CurrentItem = 0;
 						showTabIndicator (0);
 						LastTabVisited = 0;
 						break;
-					case InspiringViewModel.ViewType.RECIPEFEED:
+					case InspiringViewModel.ViewType.Recipes:
 						lineRecipes.Visibility = ViewStates.Visible;
 						pager.CurrentItem = 1;
 						showTabIndicator (1);

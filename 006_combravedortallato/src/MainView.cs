@@ -124,7 +124,7 @@ namespace com.bravedor.tallato
 			var locator = ServiceManager.GetService<GALVEFEN.MobileFramework.Navigation.IViewModelLocator>(this);
 			locator.RegisterProvider(new SingletonProvider<NavigationBarViewModel>(new NavigationBarViewModel
 			{
-				Style = NavigationBarStyle.baseStyle,
+				Style = NavigationBarStyle.Base,
 				BackIsVisible = true,
 				BackTapped = GALVEFEN.MobileFramework.Bindings.Command<object>.of((p) =>
 				{

@@ -15,6 +15,7 @@ namespace com.bravedor.tallato
     using GALVEFEN.MobileFramework.MVVM;
     using GALVEFEN.Bravedor.CoffeeMachine.Core;
     using GALVEFEN.MobileFramework.Android;
+    using AppContext = GALVEFEN.Bravedor.CoffeeMachine.Core.AppContext;
 
     using Input = Android.Views.Input;
     using Tools = Android.Util;

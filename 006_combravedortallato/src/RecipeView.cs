@@ -114,7 +114,7 @@ namespace com.bravedor.tallato
       #region capsulebinding
       var capsulePager = GetView().FindViewById<ViewPager>(Resource.Id.capsulePager);
 
-      Bindings.BindPager(capsulePager,
+      Bindings.BindPager<RecipeViewModel, Capsule>(capsulePager,
         RecipeViewModel,
         Resource.Layout.Subview_CapsuleImage,
         (SubBindings, v, i) =>

@@ -97,19 +97,19 @@ namespace com.bravedor.tallato
 			// The starting tab comes from the view model. Any value outside the three known ones
 			// falls back to Standard, page 0.
 			switch (ViewModel.TabToShow) {
-			case TabRecipesViewModel.IndexToShow.Standard:
+			case TabRecipesViewModel.IndexToShow.FirstTab:
 				indicatorTab1.Visibility = ViewStates.Visible;
 				pager.CurrentItem = 0;
 				showTabIndicator (0);
 				updateFontByTabSelected (0, view);
 				break;
-			case TabRecipesViewModel.IndexToShow.Custom:
+			case TabRecipesViewModel.IndexToShow.SecondTab:
 				indicatorTab2.Visibility = ViewStates.Visible;
 				pager.CurrentItem = 1;
 				showTabIndicator (1);
 				updateFontByTabSelected (1, view);
 				break;
-			case TabRecipesViewModel.IndexToShow.Scheduled:
+			case TabRecipesViewModel.IndexToShow.ThirdTab:
 				indicatorTab3.Visibility = ViewStates.Visible;
 				pager.CurrentItem = 2;
 				showTabIndicator (2);
@@ -175,17 +175,17 @@ namespace com.bravedor.tallato
         /// </summary>
         void selectedTabItem(int indexPage,NonSwipeableViewPager viewPager,View rootView){
 			switch (indexPage) {
-			case (int)TabRecipesViewModel.IndexToShow.Standard:
+			case (int)TabRecipesViewModel.IndexToShow.FirstTab:
 				showTabIndicator (0);
 				viewPager.CurrentItem = 0;
 				updateFontByTabSelected (0, rootView);
 				break;
-			case (int)TabRecipesViewModel.IndexToShow.Custom:
+			case (int)TabRecipesViewModel.IndexToShow.SecondTab:
 				showTabIndicator (1);
 				viewPager.CurrentItem = 1;
 				updateFontByTabSelected (1,rootView);
 				break;
-			case (int)TabRecipesViewModel.IndexToShow.Scheduled:
+			case (int)TabRecipesViewModel.IndexToShow.ThirdTab:
 				showTabIndicator (2);
 				viewPager.CurrentItem = 2;
 				updateFontByTabSelected (2,rootView);
@@ -202,17 +202,17 @@ namespace com.bravedor.tallato
 		/// </summary>
 		void showTabIndicator(int index){
 			switch (index) {
-			case (int)TabRecipesViewModel.IndexToShow.Standard:
+			case (int)TabRecipesViewModel.IndexToShow.FirstTab:
 				indicatorTab1.Visibility = ViewStates.Visible;
 				indicatorTab2.Visibility = ViewStates.Invisible;
 				indicatorTab3.Visibility = ViewStates.Invisible;
 				break;
-			case (int)TabRecipesViewModel.IndexToShow.Custom:
+			case (int)TabRecipesViewModel.IndexToShow.SecondTab:
 				indicatorTab2.Visibility = ViewStates.Visible;
 				indicatorTab1.Visibility = ViewStates.Invisible;
 				indicatorTab3.Visibility = ViewStates.Invisible;
 				break;
-			case (int)TabRecipesViewModel.IndexToShow.Scheduled:
+			case (int)TabRecipesViewModel.IndexToShow.ThirdTab:
 				indicatorTab3.Visibility = ViewStates.Visible;
 				indicatorTab1.Visibility = ViewStates.Invisible;
 				indicatorTab2.Visibility = ViewStates.Invisible;
@@ -229,7 +229,7 @@ namespace com.bravedor.tallato
 		/// </summary>
 		void updateFontByTabSelected(int index,View rootView){
 			switch (index) {
-			case (int)TabRecipesViewModel.IndexToShow.Standard:
+			case (int)TabRecipesViewModel.IndexToShow.FirstTab:
 				titleTab1.TextSize= 14f;
 				ApplyFont(rootView,Resource.Id.tab1_title,TypefaceStyle.Bold );
 				titleTab2.TextSize= 12f;
@@ -237,7 +237,7 @@ namespace com.bravedor.tallato
 				titleTab3.TextSize= 12f;
 				ApplyFont(rootView,Resource.Id.tab3_title,TypefaceStyle.Light );
 				break;
-			case (int)TabRecipesViewModel.IndexToShow.Custom:
+			case (int)TabRecipesViewModel.IndexToShow.SecondTab:
 				titleTab2.TextSize = 14f;
 				ApplyFont(rootView,Resource.Id.tab2_title,TypefaceStyle.Bold );
 				titleTab1.TextSize = 12f;
@@ -245,7 +245,7 @@ namespace com.bravedor.tallato
 				titleTab3.TextSize = 12f;
 				ApplyFont(rootView,Resource.Id.tab3_title,TypefaceStyle.Light );
 				break;
-			case (int)TabRecipesViewModel.IndexToShow.Scheduled:
+			case (int)TabRecipesViewModel.IndexToShow.ThirdTab:
 				titleTab3.TextSize = 14f;
 				ApplyFont(rootView,Resource.Id.tab3_title,TypefaceStyle.Bold );
 				titleTab1.TextSize = 12f;
