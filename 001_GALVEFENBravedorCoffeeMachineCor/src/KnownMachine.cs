@@ -1,6 +1,7 @@
 namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 {
     using GALVEFEN.MobileFramework.Data;
+    using PrimaryKeyAttribute = SQLite.PrimaryKeyAttribute;
     using System.Diagnostics.CodeAnalysis;
     using System.Threading.Tasks;
 

@@ -6,6 +6,9 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
     using System.Threading.Tasks;
     using System.Windows.Input;
     using GALVEFEN.MobileFramework.Data;
+    using TableAttribute = SQLite.TableAttribute;
+    using PrimaryKeyAttribute = SQLite.PrimaryKeyAttribute;
+    using IgnoreAttribute = SQLite.IgnoreAttribute;
 
     /// <summary>
     /// WebViewRegisterViewModel.cs.

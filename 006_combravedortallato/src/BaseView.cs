@@ -70,6 +70,15 @@ namespace com.bravedor.tallato
             return view;
         }
 
+        /// <summary>
+        /// The inflated view, already while OnCreateView runs ApplyBindings: the fragment's own
+        /// View is set only after OnCreateView returns.
+        /// </summary>
+        public new View View
+        {
+            get { return base.View ?? view; }
+        }
+
         protected void ApplyFont(int resourceId, int weight, TypefaceStyle style = TypefaceStyle.Normal)
         {
             // The weight picks the font file, e.g. 300 gives "MuseoSans-300.ttf". The style

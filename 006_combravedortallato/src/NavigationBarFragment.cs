@@ -38,6 +38,11 @@ namespace com.bravedor.tallato
                 BackColorResource = Resource.Color.bravedor_red,
                 TextColorResource = Resource.Color.sys_white
             },
+            [NavigationBarStyle.Image] = new StyleCell
+            {
+                BackColorResource = Resource.Color.bravedor_red,
+                TextColorResource = Resource.Color.sys_white
+            },
             [NavigationBarStyle.Clear] = new StyleCell
             {
                 BackColorResource = Resource.Color.sys_transparent,

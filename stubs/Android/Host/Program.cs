@@ -29,6 +29,9 @@ static class Program
 		Host.AppDir = Path.GetFullPath(args[1]);
 		Host.DataDir = Path.GetFullPath(args[2]);
 		Directory.CreateDirectory(Host.DataDir);
+		// A device always has a language: with none set (the C locale) it is English.
+		if (System.Globalization.CultureInfo.CurrentUICulture.Name == "")
+			System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("en-GB");
 		// The app's own files (its SQLite database) go under the personal folder, as on a device.
 		Environment.SetEnvironmentVariable("HOME", Host.DataDir);
 		new Thread(Looper.MainLooper.Loop) { IsBackground = true, Name = "main" }.Start();
