@@ -52,6 +52,7 @@ namespace Android.Tests
 
 			name.Text = "Cy";
 			Assert.Equal("Cy", user.GivenName);
+			Idle();
 
 			BindManager.UnBind(name, () => user.GivenName);
 			name.Text = "Dee"; user.GivenName = "Eve";
