@@ -25,7 +25,7 @@ namespace Common.Tests
 
     public class ClientTests
     {
-        static readonly Lazy<bool> server = new Lazy<bool>(() =>
+        internal static readonly Lazy<bool> server = new Lazy<bool>(() =>
         {
             int Free() { var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); var p = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; }
             var port = Free();
