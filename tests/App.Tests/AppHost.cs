@@ -22,6 +22,7 @@ namespace App.Tests
         });
 
         public static int ServerPort => server.Value.port;
+        public static int MqttPort => server.Value.mqtt;
 
         /// <summary>A new app-data folder, as on a freshly installed device.</summary>
         public static string NewData() => Directory.CreateTempSubdirectory("bravedor").FullName;
