@@ -128,9 +128,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                 else
                 {
                     FeedDetailList fullSection = new FeedDetailList();
-                    // This is the same list object as in CardGeneral, so the "discover more" card
-                    // also ends up in the full category.
-                    List<FeedRecipeDetailItem> items = section.CardItems;
+                    List<FeedRecipeDetailItem> items = new List<FeedRecipeDetailItem>(section.CardItems);
                     items.Add(new FeedRecipeDetailItem
                     {
                         TitleItem = BravedorResources.GetString("DiscoveryMore"),
