@@ -179,6 +179,7 @@ namespace com.bravedor.tallato
 			navigationManager.RegisterPage("TroubleShooting", new BravedorAndroid.FragmentNavigationPageProvider<TroubleShootingView, TroubleShootingViewModel>());
 			navigationManager.RegisterPage("TroubleShootingDetail", new BravedorAndroid.FragmentNavigationPageProvider<TroubleshootingQuestionDetailsView, TroubleShootingQuestionDetailsViewModel>());
 			navigationManager.RegisterPage("WebBrowserShop", new BravedorAndroid.FragmentNavigationPageProvider<WebBrowserShopView, URLShopViewModel>());
+			navigationManager.RegisterPage("WebBrowserInspiring", new BravedorAndroid.FragmentNavigationPageProvider<WebBrowserInspiringView, URLInspiringViewModel>());
 			navigationManager.RegisterPage("WebBrowserVideo", new BravedorAndroid.FragmentNavigationPageProvider<WebBrowserVideoView, UrlVideoViewModel>());
 			navigationManager.RegisterPage("WebViewRegisterMachine", new BravedorAndroid.FragmentNavigationPageProvider<WebViewRegister, WebViewRegisterViewModel>());
 			navigationManager.RegisterPage("DialogDescaling", new BravedorAndroid.FragmentNavigationPageProvider<DialogDescaling, DialogDescalingViewModel>());
