@@ -34,6 +34,7 @@ static class Program
 			System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("en-GB");
 		// The app's own files (its SQLite database) go under the personal folder, as on a device.
 		Environment.SetEnvironmentVariable("HOME", Host.DataDir);
+		Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
 		new Thread(Looper.MainLooper.Loop) { IsBackground = true, Name = "main" }.Start();
 		OnUi(Host.Start);
 		string line;
