@@ -62,7 +62,6 @@ namespace com.bravedor.tallato
             ApplyFont(Resource.Id.loginsignup_password, 300);
             ApplyFont(Resource.Id.loginsignup_confirmpassword, 300);
             ApplyFont(Resource.Id.loginsignup_serial, 300);
-            ApplyFont(Resource.Id.loginsignup_spinner_country, 300);
             ApplyFont(Resource.Id.ctlLabelInfo, 300);
             ApplyFont(Resource.Id.ctlLabelTermsA, 300);
             ApplyFont(Resource.Id.ctlLabelTermsB, 300);
