@@ -414,7 +414,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		private void OnLoginSignUp(object parameter)
 		{
 			var nm = ServiceManager.GetService<INavigationManager>();
-			nm.NavigateModalTo<LoginSignupViewModel>("LoginSignup", new LoginSignupViewModel(EmailSignUp));
+			nm.NavigateModalTo<LoginSignupViewModel>("LoginSignup", new LoginSignupViewModel(EmailSignUp) { SocialType = SocialType, SocialId = SocialId });
 		}
 
 		private void FacebookAuth(ILoginService loginService, ISocialLoginService socialLoginService)

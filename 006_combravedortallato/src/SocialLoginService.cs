@@ -44,8 +44,7 @@ namespace com.bravedor.tallato
 			facebookAuth = new FacebookAuthenticator((Activity)context, false);
 
 			// The handler runs on the authenticator's thread, so results are marshalled to the UI
-			// thread before the callbacks fire. The Twitter and Yahoo handlers skip this and
-			// invoke the callbacks on whatever thread raises the event.
+			// thread before the callbacks fire.
 			facebookAuth._socialresponse += (result, error) =>
 			{
 				((Activity)context).RunOnUiThread(() =>
@@ -104,24 +103,27 @@ namespace com.bravedor.tallato
 
 			twitterAuth._socialresponse += (result, error) =>
 			{
-				if (error)
+				((Activity)context).RunOnUiThread(() =>
 				{
-					authFailed.Invoke();
-					return;
-				}
+					if (error)
+					{
+						authFailed.Invoke();
+						return;
+					}
 
-				var jObject = JObject.Parse(result);
+					var jObject = JObject.Parse(result);
 
-				if (jObject != null)
-				{
-					string idTwitter = jObject["id"].Value<string>();
+					if (jObject != null)
+					{
+						string idTwitter = jObject["id"].Value<string>();
 
-					authComplete.Invoke(idTwitter);
-				}
-				else
-				{
-					authFailed.Invoke();
-				}
+						authComplete.Invoke(idTwitter);
+					}
+					else
+					{
+						authFailed.Invoke();
+					}
+				});
 			};
 
 			//Check if the user is authenticated
@@ -142,25 +144,28 @@ namespace com.bravedor.tallato
 
 			yahooAuth._socialresponse += (result, error) =>
 			{
-				if (error)
+				((Activity)context).RunOnUiThread(() =>
 				{
-					authFailed.Invoke();
-					return;
-				}
+					if (error)
+					{
+						authFailed.Invoke();
+						return;
+					}
 
-				var jObject = JObject.Parse(result);
+					var jObject = JObject.Parse(result);
 
-				if (jObject != null)
-				{
-					// The Yahoo identifier sits under "profile", not at the top level.
-					string idYahoo = jObject["profile"]["guid"].Value<string>();
+					if (jObject != null)
+					{
+						// The Yahoo identifier sits under "profile", not at the top level.
+						string idYahoo = jObject["profile"]["guid"].Value<string>();
 
-					authComplete.Invoke(idYahoo);
-				}
-				else
-				{
-					authFailed.Invoke();
-				}
+						authComplete.Invoke(idYahoo);
+					}
+					else
+					{
+						authFailed.Invoke();
+					}
+				});
 			};
 
 			//Check if the user is authenticated
