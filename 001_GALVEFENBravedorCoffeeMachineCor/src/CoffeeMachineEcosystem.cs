@@ -112,6 +112,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
         public void AddSimulatorMachine()
         {
+            CoffeeMachineDiscovered?.Invoke(this, new CoffeeMachineDiscoveredEventArgs { CoffeeMachine = new CoffeeMachineSimulator("Simulator", "00:00:00:00:00:00") });
         }
 
         protected virtual void OnCoffeeMachineDiscovered(IBleDevice device)
