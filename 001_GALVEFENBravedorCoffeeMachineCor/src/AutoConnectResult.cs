@@ -7,7 +7,6 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 	{
 		Ok,
 		Ko,
-		Aborted,
-		Connected, SearchTimeout, Disconnected
+		Aborted
 	}
 }

@@ -80,16 +80,16 @@ namespace com.bravedor.tallato
 
             switch (status)
             {
-                // Only a successful connection navigates on; timeout and disconnection leave the
-                // user on this page.
-                case AutoConnectResult.Connected:
+                // Only a successful connection navigates on; a failed or aborted attempt leaves
+                // the user on this page.
+                case AutoConnectResult.Ok:
                     await AppContext.Instance.NavigationManager.NavigateTo("MachineStatus");
                     break;
                     
-                case AutoConnectResult.SearchTimeout:
+                case AutoConnectResult.Ko:
                     break;
                     
-                case AutoConnectResult.Disconnected:
+                case AutoConnectResult.Aborted:
                     break;
                     
             }
