@@ -1,5 +1,6 @@
-// Stand-in for the Android platform: Android.Bluetooth. The adapter is enabled and no device is in
-// range, so scans find nothing and no GATT connection is ever made.
+// Stand-in for the Android platform: Android.Bluetooth. The adapter is enabled (the host command
+// `bluetooth off|on` switches it) and no device is in range, so scans find nothing and no GATT
+// connection is ever made.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -16,7 +17,7 @@ namespace Android.Bluetooth
 	{
 		public interface ILeScanCallback { void OnLeScan(BluetoothDevice device, int rssi, byte[] scanRecord); }
 		public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
-		public bool IsEnabled => true;
+		public bool IsEnabled { get; internal set; } = true;
 		public string Address => "02:00:00:00:00:00";
 		public bool StartLeScan(ILeScanCallback callback) => true;
 		public bool StartLeScan(UUID[] serviceUuids, ILeScanCallback callback) => true;

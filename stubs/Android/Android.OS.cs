@@ -113,8 +113,8 @@ namespace Android.OS
 		public static string Model => "host";
 		public static class VERSION
 		{
-			/// <summary>17: below Bluetooth LE (18), so the app takes its BLE fake; the stand-in has no radio.</summary>
-			public static BuildVersionCodes SdkInt => BuildVersionCodes.JellyBeanMr1;
+			/// <summary>18: Bluetooth LE, so the app takes its BLE adapter over the stand-in's, which finds no device.</summary>
+			public static BuildVersionCodes SdkInt => BuildVersionCodes.JellyBeanMr2;
 		}
 	}
 }

@@ -17,7 +17,8 @@ namespace Android.Runtime
 		public static Assembly App;
 		public static string AppDir = ".", DataDir = ".", Package = "app";
 		/// <summary>Console commands that other stand-ins add: name → handler of the rest of the line.</summary>
-		public static readonly Dictionary<string, Action<string>> Commands = new Dictionary<string, Action<string>>();
+		public static readonly Dictionary<string, Action<string>> Commands = new Dictionary<string, Action<string>>
+		{ ["bluetooth"] = s => Android.Bluetooth.BluetoothAdapter.DefaultAdapter.IsEnabled = s != "off" };
 		public static readonly List<Activity> Activities = new List<Activity>();
 		public static readonly List<Notification> Notifications = new List<Notification>();
 		public static readonly Dictionary<Type, Service> Services = new Dictionary<Type, Service>();

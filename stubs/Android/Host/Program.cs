@@ -32,8 +32,10 @@ static class Program
 		// A device always has a language: with none set (the C locale) it is English.
 		if (System.Globalization.CultureInfo.CurrentUICulture.Name == "")
 			System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("en-GB");
-		// The app's own files (its SQLite database) go under the personal folder, as on a device.
+		// The app's own files (its SQLite database) go under the personal folder, as on a device;
+		// .NET finds that folder as $HOME/Documents, and only when it exists.
 		Environment.SetEnvironmentVariable("HOME", Host.DataDir);
+		Directory.CreateDirectory(Path.Combine(Host.DataDir, "Documents"));
 		new Thread(Looper.MainLooper.Loop) { IsBackground = true, Name = "main" }.Start();
 		OnUi(Host.Start);
 		string line;
@@ -138,7 +140,7 @@ static class Program
 				case ListView l: l.PerformItemClick(l.GetChildAt(n), n, n); break;
 				case ViewPager pager: pager.SetCurrentItem(n, true); break;
 				case RecyclerView r: Click(((ViewGroup)r).GetChildAt(n)); break;
-				default: Host.Print(p[0] + " has no items"); break;
+				default: Click(Shown().Where(x => IdName(x) == p[0]).ElementAtOrDefault(n)); break;
 			}
 			return;
 		}
