@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using Xunit;
+
+namespace App.Tests
+{
+    public class MachineTests
+    {
+        static readonly string[] ToStatus = { "wait 4", "tap leftButton", "wait 2" };
+        static readonly string[] Search = { "tap msview_btn_connect", "wait 4" };
+
+        /// <summary>A new device where a registered user has logged in and accepted the terms; returns what that run printed.</summary>
+        static string LogIn(out string data)
+        {
+            var mail = Guid.NewGuid().ToString("N") + "@mail.example";
+            using (var http = new HttpClient())
+                http.PostAsync($"http://127.0.0.1:{AppHost.ServerPort}/sso/bravedor-login/regext/adduser", new FormUrlEncodedContent(new Dictionary<string, string>
+                    { ["mail"] = mail, ["password"] = "pw", ["givenName"] = "A", ["familyName"] = "B", ["country"] = "IT" })).Result.EnsureSuccessStatusCode();
+            data = AppHost.NewData();
+            return AppHost.Run(data, "wait 4", "type username " + mail, "type password pw", "tap container_sign_in", "wait 3",
+                "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton", "wait 9", "screen", "tap leftButton", "wait 2", "screen");
+        }
+
+        static string[] Cmd(params string[][] parts) => parts.SelectMany(p => p).ToArray();
+
+        [Fact]
+        public void AfterTerms_AutoConnectSkipsTheSimulator()
+        {
+            var output = LogIn(out _);
+            Assert.Contains("OnNavigatedTo [AutoConnectMachine]", output);
+            Assert.Contains("titleTextView TextView \"Connect\"", output);
+            Assert.Contains("msview_text_connection TextView \"Not connected\"", output);
+            Assert.DoesNotContain("exception", output);
+        }
+
+        [Fact]
+        public void SearchedSimulator_RenamedThroughItsInfoIcon_KeepsTheNameAfterRestart()
+        {
+            LogIn(out var data);
+            var output = AppHost.Run(data, Cmd(ToStatus, Search, new[] { "screen", "tap ctl_InformationButton 1", "wait 1", "type EditViewDialogEdittext Kitchen", "tap EditViewActionOk", "wait 1" }));
+            Assert.Contains("[1] ctl_SelectionMachineName TextView \"Simulator\"", output);
+            output = AppHost.Run(data, Cmd(ToStatus, Search, new[] { "screen" }));
+            Assert.Contains("[1] ctl_SelectionMachineName TextView \"Kitchen\"", output);
+        }
+
+        [Fact]
+        public void SelectedSimulator_IsPairedAndReady_PowersOffAndOn_Disconnects()
+        {
+            LogIn(out var data);
+            var output = AppHost.Run(data, Cmd(ToStatus, Search, new[] { "tap ctl_Machines 1", "wait 17", "back", "wait 1", "tap leftButton", "tap listMenuDrawer 1", "wait 2", "screen",
+                "tap msview_btn_power", "wait 2", "screen", "tap msview_btn_power", "wait 7", "screen", "tap msview_btn_disconnect", "wait 2", "screen" }));
+            var screens = output.Split("activity com.bravedor.tallato.MainView");
+            Assert.Equal(5, screens.Length);
+            Assert.Contains("msview_text_name TextView \"Simulator\"", screens[1]);
+            Assert.Contains("msview_text_connection TextView \"Connected\"", screens[1]);
+            Assert.Contains("msview_text_status TextView \"Ready\"", screens[1]);
+            Assert.Contains("msview_text_status TextView \"Off\"", screens[2]);
+            Assert.Contains("msview_text_status TextView \"Ready\"", screens[3]);
+            Assert.Contains("msview_text_connection TextView \"Not connected\"", screens[4]);
+        }
+
+        [Fact]
+        public void BluetoothOff_StatusShowsTheWarning_WhichOpensTheSettings()
+        {
+            LogIn(out var data);
+            var output = AppHost.Run(data, "wait 4", "bluetooth off", "tap leftButton", "wait 2", "screen", "tap ctl_Content", "wait 1");
+            Assert.Contains("ctl_EnableButton Button", output);
+            Assert.Contains("activity started android.settings.BLUETOOTH_SETTINGS", output);
+        }
+    }
+}
