@@ -32,8 +32,10 @@ static class Program
 		// A device always has a language: with none set (the C locale) it is English.
 		if (System.Globalization.CultureInfo.CurrentUICulture.Name == "")
 			System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("en-GB");
-		// The app's own files (its SQLite database) go under the personal folder, as on a device.
+		// The app's own files (its SQLite database) go under the personal folder, as on a device;
+		// .NET finds that folder as $HOME/Documents, and only when it exists.
 		Environment.SetEnvironmentVariable("HOME", Host.DataDir);
+		Directory.CreateDirectory(Path.Combine(Host.DataDir, "Documents"));
 		new Thread(Looper.MainLooper.Loop) { IsBackground = true, Name = "main" }.Start();
 		OnUi(Host.Start);
 		string line;
