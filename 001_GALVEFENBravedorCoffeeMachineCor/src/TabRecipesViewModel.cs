@@ -38,8 +38,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
 			if (!index.HasValue)
 			{
-				// Not awaited, so the constructor returns before TabToShow is set and the tab can
-				// change after the view binds.
+				// Not awaited, so TabToShow can arrive after the view is built; the view follows it.
 				getTabIndexByDb();
 			}
 			else
@@ -75,6 +74,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		public RecipesViewModel RecipesMain
 		{
 			get { return recipesMain; }
+			set { recipesMain = value; }
 		}
 		
 		public RecipesViewModel RecipesCustom
@@ -101,6 +101,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 				if (indexToShow == value) return;
 
 				indexToShow = value;
+				NotifyPropertyChanged();
 			}
 		}
 

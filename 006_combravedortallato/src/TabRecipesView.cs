@@ -127,6 +127,9 @@ namespace com.bravedor.tallato
 
 
 
+			// The tab stored in AppSettings is read without waiting, so it may come after this.
+			BindManager.Bind(pager, ViewModel, () => ViewModel.TabToShow, i => selectedTabItem((int)i, pager, view));
+
 			// SaveTabvisited receives the page position (0 to 2), which matches the IndexToShow
 			// values used in the casts below.
 			pager.PageSelected += (sender, e) => {
