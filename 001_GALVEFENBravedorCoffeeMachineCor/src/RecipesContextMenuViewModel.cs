@@ -54,8 +54,9 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                 case RecipesViewModel.ShowMode.Recents: _ItemSelected = RecipesContextMenuItemSelected.Recents; break;
             }
 
-            var vm = new RecipesViewModel(mode);
-            AppContext.Instance.NavigationManager.NavigateTo<RecipesViewModel>("Recipes", vm);
+            // The filtered list is the first tab of the recipes page, which takes a TabRecipesViewModel.
+            var vm = new TabRecipesViewModel(TabRecipesViewModel.IndexToShow.FirstTab) { RecipesMain = new RecipesViewModel(mode) };
+            AppContext.Instance.NavigationManager.NavigateTo<TabRecipesViewModel>("Recipes", vm);
         }
         private void ShowScheduled()
         {

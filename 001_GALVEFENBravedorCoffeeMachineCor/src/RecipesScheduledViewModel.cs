@@ -34,7 +34,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 							var vm = await AppContext.Instance.NavigationManager.OpenDialog<RecipeSearchViewModel>("RecipeSearch", new RecipeSearchViewModel());
 							if (vm.IsOk)
 							{
-								await AppContext.Instance.NavigationManager.NavigateModalTo<RecipeViewModel>("Recipe", new RecipeViewModel(vm.SelectedRecipe));
+								await AppContext.Instance.NavigationManager.NavigateModalTo<RecipeGeneralViewModel>("Recipe", new RecipeGeneralViewModel(new RecipeViewModel(vm.SelectedRecipe)));
 							}
 						},
 						RightButton3Image = "filter",
@@ -85,7 +85,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 							var vm = await AppContext.Instance.NavigationManager.OpenDialog<RecipeSearchViewModel>("RecipeSearch", new RecipeSearchViewModel());
 							if (vm.IsOk)
 							{
-								await AppContext.Instance.NavigationManager.NavigateModalTo<RecipeViewModel>("Recipe", new RecipeViewModel(vm.SelectedRecipe));
+								await AppContext.Instance.NavigationManager.NavigateModalTo<RecipeGeneralViewModel>("Recipe", new RecipeGeneralViewModel(new RecipeViewModel(vm.SelectedRecipe)));
 							}
 						},
 						RightButton3Image = "filter",
