@@ -8,11 +8,11 @@ namespace App.Tests
 {
     public class MachineTests
     {
-        static readonly string[] ToStatus = { "wait 4", "tap leftButton", "wait 2" };
-        static readonly string[] Search = { "tap msview_btn_connect", "wait 4" };
+        internal static readonly string[] ToStatus = { "wait 4", "tap leftButton", "wait 2" };
+        internal static readonly string[] Search = { "tap msview_btn_connect", "wait 4" };
 
         /// <summary>A new device where a registered user has logged in and accepted the terms; returns what that run printed.</summary>
-        static string LogIn(out string data)
+        internal static string LogIn(out string data)
         {
             var mail = Guid.NewGuid().ToString("N") + "@mail.example";
             using (var http = new HttpClient())
@@ -23,7 +23,7 @@ namespace App.Tests
                 "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton", "wait 9", "screen", "tap leftButton", "wait 2", "screen");
         }
 
-        static string[] Cmd(params string[][] parts) => parts.SelectMany(p => p).ToArray();
+        internal static string[] Cmd(params string[][] parts) => parts.SelectMany(p => p).ToArray();
 
         [Fact]
         public void AfterTerms_AutoConnectSkipsTheSimulator()
