@@ -1066,11 +1066,11 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         {
             var list = await GetUserStatsByDay(fromUTC, toUTC);
             return list
-                .GroupBy(dayStats => dayStats.WeekNumber)
+                .GroupBy(dayStats => (dayStats.Date.Year, dayStats.WeekNumber))
                 .OrderBy(newGroup => newGroup.Key)
                 .Select(newGroup => new DayStats()
                 {
-                    WeekNumber = newGroup.Key,
+                    WeekNumber = newGroup.Key.WeekNumber,
                     Date = newGroup.FirstOrDefault().Date,
                     CupsCoffee = newGroup.Sum(x => x.CupsCoffee),
                     CupsBrewed = newGroup.Sum(x => x.CupsBrewed),
@@ -1088,11 +1088,11 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         {
             var list = await GetUserStatsByDay(fromUTC, toUTC);
             return list
-                .GroupBy(dayStats => dayStats.Month)
+                .GroupBy(dayStats => (dayStats.Date.Year, dayStats.Month))
                 .OrderBy(newGroup => newGroup.Key)
                 .Select(newGroup => new DayStats()
                 {
-                    Month = newGroup.Key,
+                    Month = newGroup.Key.Month,
                     Date = newGroup.FirstOrDefault().Date,
                     CupsCoffee = newGroup.Sum(x => x.CupsCoffee),
                     CupsBrewed = newGroup.Sum(x => x.CupsBrewed),

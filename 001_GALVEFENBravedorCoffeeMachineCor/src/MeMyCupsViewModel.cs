@@ -116,7 +116,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core {
                     await SelectYear(); break;
 
                 case PeriodType.All:
-                    SelectAll(); break;
+                    await SelectAll(); break;
             }
             ShowWait = false;
         }
@@ -366,10 +366,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core {
             GenerateGraph(dataCollection);
         }
 
-        /// <summary>
-        /// Unlike the other periods, this one is synchronous and calls no stats service.
-        /// </summary>
-        private void SelectAll() {
+        private async Task SelectAll() {
             Period = PeriodType.All;
             // This value is overwritten below by the date range text.
             PeriodDescription = "ALL";
@@ -403,14 +400,12 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core {
             dataCollection.DataCollection = new List<GraphData>();
             dataCollection.YAxisLevels = new List<GraphData>();
 
-            var rnd = new Random();
             now = DateTime.UtcNow;
+            var userDayStats = await AppContext.Instance.GetUserDayStatsByMonth(date.ToUniversalTime(), refDate.ToUniversalTime());
             while (date <= refDate) {
                 var label = date.ToString("MMM yy").ToUpper();
-                // Placeholder values from 0 to 240, with the same value used for drunk and brewed
-                // cups.
-                var value = Math.Round(rnd.NextDouble()*240, 0); // Q.ta FITTIZIA
-                dataCollection.DataCollection.Add(new GraphData { Value = value, ValueBrewed = value, ValueCaption = "", Legend = label, Labels = new string[] { date.ToString("MMM").ToUpper(), "" }, ReferenceDate = date, IsCurrent = date.Year == now.Year && date.Month == now.Month });
+                var month = userDayStats.FirstOrDefault(ds => ds.Date.Year == date.Year && ds.Date.Month == date.Month);
+                dataCollection.DataCollection.Add(new GraphData { Value = month?.CupsCoffee ?? 0, ValueBrewed = month?.CupsBrewed ?? 0, ValueCaption = "", Legend = label, Labels = new string[] { date.ToString("MMM").ToUpper(), "" }, ReferenceDate = date, IsCurrent = date.Year == now.Year && date.Month == now.Month });
                 date = date.AddMonths(1);
             }
 
