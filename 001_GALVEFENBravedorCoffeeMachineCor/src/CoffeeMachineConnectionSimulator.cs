@@ -129,13 +129,13 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         }
 
         /// <summary>
-        /// Cancels the running sequence, then swaps in a fresh token source so later commands are
-        /// not cancelled at once by the old one; the short delay comes first, before the cancel.
+        /// Cancels the running sequence, then, once its loops have seen the cancel, swaps in a
+        /// fresh token source so later commands are not cancelled at once by the old one.
         /// </summary>
         public async Task StopAsync()
         {
-            await Task.Delay(50);
             tokenSource.Cancel();
+            await Task.Delay(50);
             tokenSource = new CancellationTokenSource();
 
             // Returns to coffee mode at step 0 through the new token source.
