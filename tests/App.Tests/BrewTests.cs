@@ -60,6 +60,7 @@ namespace App.Tests
             Assert.Contains("btnStop Button", s[1]);
             Assert.Contains("pager NonSwipeableViewPager page 1 of 3", s[2]);
             Assert.Contains("recipe_name_text_view TextView \"My lungo\"", s[2]);
+            Assert.DoesNotContain("EditViewDialogEdittext", s[2]);
             Assert.Equal(2, Db<int>(data, "select sum(CupsBrewed) from DayStats"));
         }
 
