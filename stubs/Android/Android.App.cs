@@ -95,21 +95,35 @@ namespace Android.App
 		public void StopSelf() => Host.StopService(GetType());
 	}
 
-	/// <summary>Alarms fire their pending intents on the UI thread when their (wall-clock) time comes.</summary>
+	/// <summary>Alarms fire their pending intents on the UI thread when their time comes on the device clock (the wall clock, moved ahead by `clock +MINUTES`).</summary>
 	public class AlarmManager : Java.Lang.Object
 	{
 		public const long IntervalDay = 86400000L;
 		internal static AlarmManager Instance { get; } = new AlarmManager();
-		readonly Dictionary<string, Timer> alarms = new Dictionary<string, Timer>();
+		sealed class Alarm { public long At, Interval; public int Gen; public PendingIntent Op; public Timer Timer; }
+		readonly Dictionary<string, Alarm> alarms = new Dictionary<string, Alarm>();
 		public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => SetRepeating(type, triggerAtMillis, 0, operation);
 		public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
 		{
 			Cancel(operation);
-			var due = Math.Max(0, triggerAtMillis - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
 			Host.Print("alarm set for " + DateTimeOffset.FromUnixTimeMilliseconds(triggerAtMillis).LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss") + (intervalMillis > 0 ? ", every " + TimeSpan.FromMilliseconds(intervalMillis) : ""));
-			lock (alarms) alarms[operation.Key] = new Timer(_ => Host.Post(() => { Host.Print("alarm fired"); operation.Send(); }), null, due, intervalMillis > 0 ? intervalMillis : Timeout.Infinite);
+			var a = new Alarm { At = triggerAtMillis, Interval = intervalMillis, Op = operation };
+			lock (alarms) { alarms[operation.Key] = a; Arm(a); }
 		}
-		public void Cancel(PendingIntent operation) { lock (alarms) if (alarms.Remove(operation.Key, out var t)) t.Dispose(); }
+		void Arm(Alarm a) { var gen = ++a.Gen; a.Timer?.Dispose(); a.Timer = new Timer(_ => Host.Post(() => Fire(a, gen)), null, Math.Max(0, a.At - Host.NowMillis), Timeout.Infinite); }
+		void Fire(Alarm a, int gen)
+		{
+			lock (alarms)
+			{
+				if (a.Gen != gen || !alarms.TryGetValue(a.Op.Key, out var x) || x != a) return;
+				if (a.Interval > 0) { a.At += a.Interval; Arm(a); } else alarms.Remove(a.Op.Key);
+			}
+			Host.Print("alarm fired");
+			a.Op.Send();
+		}
+		/// <summary>The device clock moves ahead: alarms whose time it passes fire now.</summary>
+		internal void MoveClock(TimeSpan by) { lock (alarms) { Host.ClockAhead += by; foreach (var a in alarms.Values) Arm(a); } }
+		public void Cancel(PendingIntent operation) { lock (alarms) if (alarms.Remove(operation.Key, out var a)) a.Timer.Dispose(); }
 	}
 
 	public class Notification : Java.Lang.Object
@@ -177,6 +191,11 @@ namespace Android.App
 		public static TaskStackBuilder Create(Context context) => new TaskStackBuilder();
 		public TaskStackBuilder AddParentStack(Java.Lang.Class sourceActivityClass) => this;
 		public TaskStackBuilder AddNextIntent(Intent nextIntent) { intents.Add(nextIntent); return this; }
-		public PendingIntent GetPendingIntent(int requestCode, PendingIntentFlags flags) => PendingIntent.GetActivity(null, requestCode, intents.Last(), flags);
+		/// <summary>As on Android, the stack's first intent starts a new task in place of the app's current one.</summary>
+		public PendingIntent GetPendingIntent(int requestCode, PendingIntentFlags flags)
+		{
+			intents[0] = new Intent(intents[0]).AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask | ActivityFlags.TaskOnHome);
+			return PendingIntent.GetActivity(null, requestCode, intents.Last(), flags);
+		}
 	}
 }

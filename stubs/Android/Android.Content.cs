@@ -12,7 +12,7 @@ using Android.Runtime;
 
 namespace Android.Content
 {
-	public enum ActivityFlags { ClearTop = 0x4000000, NewTask = 0x10000000, ReorderToFront = 0x20000, SingleTop = 0x20000000 }
+	public enum ActivityFlags { ClearTask = 0x8000, ClearTop = 0x4000000, NewTask = 0x10000000, ReorderToFront = 0x20000, SingleTop = 0x20000000, TaskOnHome = 0x4000 }
 	public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, Append = 0x8000 }
 
 	public abstract class Context : Java.Lang.Object

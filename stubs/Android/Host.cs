@@ -18,7 +18,10 @@ namespace Android.Runtime
 		public static string AppDir = ".", DataDir = ".", Package = "app";
 		/// <summary>Console commands that other stand-ins add: name → handler of the rest of the line.</summary>
 		public static readonly Dictionary<string, Action<string>> Commands = new Dictionary<string, Action<string>>
-		{ ["bluetooth"] = s => Android.Bluetooth.BluetoothAdapter.DefaultAdapter.IsEnabled = s != "off" };
+		{ ["bluetooth"] = s => Android.Bluetooth.BluetoothAdapter.DefaultAdapter.IsEnabled = s != "off", ["clock"] = s => AlarmManager.Instance.MoveClock(TimeSpan.FromMinutes(int.Parse(s.TrimStart('+')))) };
+		/// <summary>How far the device clock (Java's Calendar, the AlarmManager) is ahead of the wall clock.</summary>
+		public static TimeSpan ClockAhead;
+		internal static long NowMillis => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + (long)ClockAhead.TotalMilliseconds;
 		public static readonly List<Activity> Activities = new List<Activity>();
 		public static readonly List<Notification> Notifications = new List<Notification>();
 		public static readonly Dictionary<Type, Service> Services = new Dictionary<Type, Service>();
@@ -103,6 +106,7 @@ namespace Android.Runtime
 		static void Launch(Activity caller, Intent intent, int requestCode)
 		{
 			var type = intent.Component;
+			if ((intent.Flags & ActivityFlags.ClearTask) != 0) foreach (var a in Activities.AsEnumerable().Reverse().ToList()) Destroy(a);
 			var top = Foreground;
 			var info = type.GetCustomAttribute<ActivityAttribute>();
 			InBackground = false;

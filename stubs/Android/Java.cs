@@ -32,7 +32,7 @@ namespace Java.Util
 	public enum CalendarField { Year = 1, Month = 2, DayOfMonth = 5, DayOfYear = 6, HourOfDay = 11, Minute = 12, Second = 13, Millisecond = 14 }
 	public class Calendar : Java.Lang.Object
 	{
-		DateTime t = DateTime.Now;
+		DateTime t = DateTime.Now + Android.Runtime.Host.ClockAhead;
 		public static Calendar Instance => new Calendar();
 		public long TimeInMillis { get => new DateTimeOffset(t).ToUnixTimeMilliseconds(); set => t = DateTimeOffset.FromUnixTimeMilliseconds(value).LocalDateTime; }
 		public int Get(CalendarField f) => f switch { CalendarField.Year => t.Year, CalendarField.Month => t.Month - 1, CalendarField.DayOfMonth => t.Day, CalendarField.DayOfYear => t.DayOfYear, CalendarField.HourOfDay => t.Hour, CalendarField.Minute => t.Minute, CalendarField.Second => t.Second, _ => t.Millisecond };
