@@ -1,12 +1,15 @@
 using System;
 using Com.Android.Datetimepicker.Time;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
+using GALVEFEN.MobileFramework.Android;
+using GALVEFEN.MobileFramework.Services;
 
 namespace com.bravedor.tallato
 {
     /// <summary>
     /// The time picker opened at a given time, or at now for a new alarm. The chosen time keeps the
-    /// date it opened with; a new alarm is for today only, as the days picker starts.
+    /// date it opened with; a new alarm's days and repeat are then chosen in the days picker, shown
+    /// where the app's dialogs show.
     /// </summary>
     public class RadialTimePickerDialogCustom : TimePickerDialog
     {
@@ -19,13 +22,18 @@ namespace com.bravedor.tallato
 
         public static RadialTimePickerDialogCustom NewWithAlarmTime(Action<AlarmTime> callback)
         {
-            var today = DateTime.Now.DayOfWeek;
-            return NewWithTime(time => callback(new AlarmTime
+            return NewWithTime(time =>
             {
-                TimeOfDay = time,
-                Mon = today == DayOfWeek.Monday, Tue = today == DayOfWeek.Tuesday, Wed = today == DayOfWeek.Wednesday, Thu = today == DayOfWeek.Thursday,
-                Fri = today == DayOfWeek.Friday, Sat = today == DayOfWeek.Saturday, Sun = today == DayOfWeek.Sunday
-            }), DateTime.Now, true);
+                var fm = ServiceManager.GetService<IAndroidApplicationUtils>().GetFragmentActivity().SupportFragmentManager;
+                var days = new DaysPickerFragment { WeekRepeatSelection = true };
+                days.Cancel = d => fm.BeginTransaction().Remove(d).Commit();
+                days.Ok = d =>
+                {
+                    d.Cancel(d);
+                    callback(new AlarmTime { TimeOfDay = time, Repeat = d.Repeat, Mon = d.Days[0], Tue = d.Days[1], Wed = d.Days[2], Thu = d.Days[3], Fri = d.Days[4], Sat = d.Days[5], Sun = d.Days[6] });
+                };
+                fm.BeginTransaction().Add(Resource.Id.drsscheduler_container_second_empty, days).Commit();
+            }, DateTime.Now, true);
         }
     }
 }
