@@ -151,16 +151,17 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 			if (answer)
 			{
 				await AppContext.Instance.DeleteRecipeScheduledAsync(item.RecipeScheduled);
+				var alarmManager = GALVEFEN.MobileFramework.Services.ServiceManager.GetService<GALVEFEN.MobileFramework.IAlarmManagerService>();
+				// Its alarms were set per day as OriginalRecipeID*100+day; they are cancelled before
+				// SetItems re-arms the remaining schedules.
+				for (int day = 0; day < 7 && alarmManager != null; day++)
+					alarmManager.RemoveScheduleDailyAlarm(item.RecipeScheduled.OriginalRecipeID * 100 + day);
 				// Must run before the Count check below, which relies on the refreshed list.
 				this.SetItems();
-				var alarmManager = GALVEFEN.MobileFramework.Services.ServiceManager.GetService<GALVEFEN.MobileFramework.IAlarmManagerService>();
 				// Alarm cleanup is skipped when no IAlarmManagerService is registered. The
 				// schedule is still deleted.
 				if (alarmManager != null)
 				{
-					// The alarm is keyed by RecipeID, not by schedule entry.
-					alarmManager.RemoveScheduleDailyAlarm(item.RecipeScheduled.RecipeID);
-
 					if (this.Items.Count == 0)
 					{
 						// When the last schedule is gone, every daily alarm is cleared as well.
