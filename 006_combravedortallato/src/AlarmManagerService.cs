@@ -38,7 +38,7 @@ namespace com.bravedor.tallato
 	        {
                 // If today's time has already passed, the alarm moves to the same weekday next
                 // week.
-                daysToAdd = hour < now ? TimeSpan.FromDays(7) : TimeSpan.Zero;
+                daysToAdd = hour.TimeOfDay < now.TimeOfDay ? TimeSpan.FromDays(7) : TimeSpan.Zero;
 	        }
             else if (numericDayOfWeek < 0)
             {
