@@ -1,7 +1,9 @@
-// Stand-in for the Android platform: Android.Webkit. The web view fetches nothing; it records the
-// page it loads, prints it, and calls its clients' callbacks as a page load would.
+// Stand-in for the Android platform: Android.Webkit. The web view requests the page it loads (nothing is
+// rendered), records and prints it, and calls its clients' callbacks as a page load would.
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
@@ -41,8 +43,20 @@ namespace Android.Webkit
 		{
 			Url = url;
 			Host.Print("web view loaded " + url);
-			client.OnPageStarted(this, url, null);
-			client.OnPageFinished(this, url);
+			var c = client;
+			c.OnPageStarted(this, url, null);
+			Fetch(url, additionalHttpHeaders).ContinueWith(_ => Host.Post(() => c.OnPageFinished(this, url)));
+		}
+		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		static async Task Fetch(string url, IDictionary<string, string> headers)
+		{
+			try
+			{
+				using var m = new HttpRequestMessage(HttpMethod.Get, url);
+				foreach (var h in headers ?? new Dictionary<string, string>()) m.Headers.TryAddWithoutValidation(h.Key, h.Value);
+				(await http.SendAsync(m)).Dispose();
+			}
+			catch (Exception) { }
 		}
 		/// <summary>The user follows a link on the shown page: the client may take it, else the view loads it.</summary>
 		public void FollowLink(string url) { if (!client.ShouldOverrideUrlLoading(this, url)) LoadUrl(url); }
