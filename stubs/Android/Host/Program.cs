@@ -55,6 +55,7 @@ static class Program
 				case "back": OnUi(() => Host.Foreground?.OnBackPressed()); break;
 				case "boot": OnUi(() => Host.SendBroadcast(Android.App.Application.Context, new Intent(Intent.ActionBootCompleted))); break;
 				case "notification": OnUi(() => OpenNotification(rest)); break;
+				case "start": OnUi(() => StartWith(rest)); break;
 				case "web": OnUi(() => { var w = Shown().OfType<WebView>().LastOrDefault(); if (w == null) Host.Print("no web view shown"); else w.FollowLink(rest); }); break;
 				default:
 					if (Host.Commands.TryGetValue(parts[0], out var handler)) OnUi(() => handler(rest));
@@ -168,6 +169,17 @@ static class Program
 		t.RequestFocus();
 		t.Text = p.Length > 1 ? p[1] : "";
 		t.ClearFocus();
+	}
+
+	/// <summary>start CLASS [KEY VALUE]: starts the app's activity, with one string extra, as `am start --es` would.</summary>
+	static void StartWith(string args)
+	{
+		var p = args.Split(' ', 3);
+		var type = Host.App.GetType(p[0]);
+		if (type == null) { Host.Print("no activity " + p[0]); return; }
+		var intent = new Intent(Android.App.Application.Context, type);
+		if (p.Length == 3) intent.PutExtra(p[1], p[2]);
+		Host.StartActivity(Android.App.Application.Context, intent, -1);
 	}
 
 	static void OpenNotification(string arg)
