@@ -1,26 +1,17 @@
-using System;
-using Android.OS;
 using Android.Views;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
-using GALVEFEN.MobileFramework.Android;
 
 namespace com.bravedor.tallato
 {
     /// <summary>
-    /// One-button message dialog: title, text and an OK button; it closes when the view model
-    /// raises Dismiss.
+    /// One-button message dialog: title, text and an OK button.
     /// </summary>
-    public class MessageView : BaseDialogFragment<MessageViewModel>
+    public class MessageView : BindingDialogView<MessageViewModel>
     {
-        BindingCollection bindings;
+        protected override int LayoutId => Resource.Layout.dialog_message;
 
-        protected override DialogDef OnCreateDialogView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        protected override void Bind(View view, BindingCollection bindings)
         {
-            ViewModel.Dismiss += HandleDismiss;
-
-            var view = inflater.Inflate(Resource.Layout.dialog_message, null);
-            bindings = new BindingCollection(view);
-
             Utils.ApplyFont(view, Resource.Id.dialog_title, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_content, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_ok, 700);
@@ -29,20 +20,6 @@ namespace com.bravedor.tallato
             bindings.BindText(Resource.Id.dialog_content, ViewModel, () => ViewModel.Text);
             bindings.BindText(Resource.Id.dialog_ok, ViewModel, () => ViewModel.OkText);
             bindings.BindClick(Resource.Id.dialog_ok, ViewModel.CommandOk);
-
-            return new DialogDef(view, view.FindViewById(Resource.Id.dialog_view_overlay), view.FindViewById(Resource.Id.dialog_container));
-        }
-
-        void HandleDismiss(object sender, EventArgs e)
-        {
-            dismiss();
-        }
-
-        public override void OnDestroyView()
-        {
-            base.OnDestroyView();
-            bindings.RemoveBindings();
-            ViewModel.Dismiss -= HandleDismiss;
         }
     }
 }

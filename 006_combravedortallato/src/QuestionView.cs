@@ -1,8 +1,5 @@
-using System;
-using Android.OS;
 using Android.Views;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
-using GALVEFEN.MobileFramework.Android;
 
 namespace com.bravedor.tallato
 {
@@ -10,19 +7,12 @@ namespace com.bravedor.tallato
     /// Two-button question dialog: the OK and cancel buttons run the view model's commands, which
     /// set IsOk and raise Dismiss.
     /// </summary>
-    public class QuestionView : BaseDialogFragment<QuestionViewModel>
+    public class QuestionView : BindingDialogView<QuestionViewModel>
     {
-        BindingCollection bindings;
+        protected override int LayoutId => Resource.Layout.dialog_question;
 
-        protected virtual int LayoutId => Resource.Layout.dialog_question;
-
-        protected override DialogDef OnCreateDialogView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        protected override void Bind(View view, BindingCollection bindings)
         {
-            ViewModel.Dismiss += HandleDismiss;
-
-            var view = inflater.Inflate(LayoutId, null);
-            bindings = new BindingCollection(view);
-
             Utils.ApplyFont(view, Resource.Id.dialog_title, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_content, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_cancel, 700);
@@ -34,20 +24,6 @@ namespace com.bravedor.tallato
             bindings.BindText(Resource.Id.dialog_ok, ViewModel, () => ViewModel.OkText);
             bindings.BindClick(Resource.Id.dialog_cancel, ViewModel.CommandCancel);
             bindings.BindClick(Resource.Id.dialog_ok, ViewModel.CommandOk);
-
-            return new DialogDef(view, view.FindViewById(Resource.Id.dialog_view_overlay), view.FindViewById(Resource.Id.dialog_container));
-        }
-
-        void HandleDismiss(object sender, EventArgs e)
-        {
-            dismiss();
-        }
-
-        public override void OnDestroyView()
-        {
-            base.OnDestroyView();
-            bindings.RemoveBindings();
-            ViewModel.Dismiss -= HandleDismiss;
         }
     }
 }

@@ -1,8 +1,5 @@
-using System;
-using Android.OS;
 using Android.Views;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
-using GALVEFEN.MobileFramework.Android;
 
 namespace com.bravedor.tallato.Views
 {
@@ -10,17 +7,12 @@ namespace com.bravedor.tallato.Views
     /// Two-button confirm dialog: the confirm and cancel buttons run the view model's commands,
     /// which set IsOk and raise Dismiss.
     /// </summary>
-    public class DialogConfirm : BaseDialogFragment<DialogConfirmViewModel>
+    public class DialogConfirm : BindingDialogView<DialogConfirmViewModel>
     {
-        BindingCollection bindings;
+        protected override int LayoutId => Resource.Layout.dialog_confirm;
 
-        protected override DialogDef OnCreateDialogView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        protected override void Bind(View view, BindingCollection bindings)
         {
-            ViewModel.Dismiss += HandleDismiss;
-
-            var view = inflater.Inflate(Resource.Layout.dialog_confirm, null);
-            bindings = new BindingCollection(view);
-
             Utils.ApplyFont(view, Resource.Id.dialog_title, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_content, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_cancel, 700);
@@ -32,20 +24,6 @@ namespace com.bravedor.tallato.Views
             bindings.BindText(Resource.Id.dialog_ok, ViewModel, () => ViewModel.ConfirmButtonCaption);
             bindings.BindClick(Resource.Id.dialog_cancel, ViewModel.CommandCancel);
             bindings.BindClick(Resource.Id.dialog_ok, ViewModel.CommandConfirm);
-
-            return new DialogDef(view, view.FindViewById(Resource.Id.dialog_view_overlay), view.FindViewById(Resource.Id.dialog_container));
-        }
-
-        void HandleDismiss(object sender, EventArgs e)
-        {
-            dismiss();
-        }
-
-        public override void OnDestroyView()
-        {
-            base.OnDestroyView();
-            bindings.RemoveBindings();
-            ViewModel.Dismiss -= HandleDismiss;
         }
     }
 }

@@ -1,26 +1,17 @@
-using System;
-using Android.OS;
 using Android.Views;
 using GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels;
-using GALVEFEN.MobileFramework.Android;
 
 namespace com.bravedor.tallato.Views
 {
     /// <summary>
-    /// One-button info dialog: title, message and a button that runs CommandOk; it closes when the
-    /// view model raises Dismiss.
+    /// One-button info dialog: title, message and a button that runs CommandOk.
     /// </summary>
-    public class DialogInfo : BaseDialogFragment<DialogInfoViewModel>
+    public class DialogInfo : BindingDialogView<DialogInfoViewModel>
     {
-        BindingCollection bindings;
+        protected override int LayoutId => Resource.Layout.dialog_info;
 
-        protected override DialogDef OnCreateDialogView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        protected override void Bind(View view, BindingCollection bindings)
         {
-            ViewModel.Dismiss += HandleDismiss;
-
-            var view = inflater.Inflate(Resource.Layout.dialog_info, null);
-            bindings = new BindingCollection(view);
-
             Utils.ApplyFont(view, Resource.Id.dialog_title, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_content, 300);
             Utils.ApplyFont(view, Resource.Id.dialog_ok, 700);
@@ -29,20 +20,6 @@ namespace com.bravedor.tallato.Views
             bindings.BindText(Resource.Id.dialog_content, ViewModel, () => ViewModel.Message);
             bindings.BindText(Resource.Id.dialog_ok, ViewModel, () => ViewModel.ButtonCaption);
             bindings.BindClick(Resource.Id.dialog_ok, ViewModel.CommandOk);
-
-            return new DialogDef(view, view.FindViewById(Resource.Id.dialog_view_overlay), view.FindViewById(Resource.Id.dialog_container));
-        }
-
-        void HandleDismiss(object sender, EventArgs e)
-        {
-            dismiss();
-        }
-
-        public override void OnDestroyView()
-        {
-            base.OnDestroyView();
-            bindings.RemoveBindings();
-            ViewModel.Dismiss -= HandleDismiss;
         }
     }
 }
