@@ -114,15 +114,17 @@ namespace App.Tests
                 var uuid = (string)Api(user, HttpMethod.Get, "location")[0]["uuid"];
                 var output = AppHost.Run(data, Cmd(Pair, ToPlaces, new[] { "tap locationList 0", "wait 2", "tap DRSLocationDashboard_ButtonAdd", "wait 4", "tap drsList 0", "wait 2",
                     $"web {Base}/services/ui/1/registered?locationUUID={uuid}", "wait 3", "screen", "tap DRSStockView_ButtonYes", "wait 2",
-                    "type DRSStockItemListItemTypeQuantity 20", "tap DRSSetStockView_ButtonSave", "wait 1", "tap dialog_ok", "wait 1", "tap dialog_ok", "wait 3",
+                    "type DRSStockItemListItemTypeQuantity 20", "type DRSStockItemListItemTypeQuantity#1 30", "tap DRSSetStockView_ButtonSave", "wait 1", "tap dialog_ok", "wait 1", "tap dialog_ok", "wait 3",
                     "tap DRSLocationDashboardCommon_Header 1", "tap DRSLocationDashboardCommon_Header 2", "screen" }));
                 Assert.Contains($"web view loaded {Base}/services/ui/1/register?locationUUID={uuid}&deviceModelId=MODEL_1&lang=en", output);
                 Assert.Contains("[1] DRSStockItemListItemTypeTitle TextView \"LUNGO\"", output);
                 var dashboard = output.Split("activity com.bravedor.tallato.MainView").Last();
-                Assert.Contains("DRSLocationDashboardMyOrder_Message TextView \"Next order: LUNGO in 0 days.\"", dashboard);
+                Assert.Contains("DRSLocationDashboardMyOrder_Message TextView \"Next order: ESPRESSO in 10 days.\"", dashboard);
                 Assert.Contains("DRSLocationDashboardMySettings_ButtonEdit Button \"Edit\"", dashboard);
-                // 20 ESPRESSO capsules at two a day
-                Assert.Equal(10, (int)Api(user, HttpMethod.Get, "order/" + uuid).First(o => (string)o["capsuleType"]["type"] == "ESPRESSO")["daysToReplenish"]);
+                // 20 ESPRESSO and 30 LUNGO capsules at two a day
+                var orders = Api(user, HttpMethod.Get, "order/" + uuid);
+                Assert.Equal(10, (int)orders.First(o => (string)o["capsuleType"]["type"] == "ESPRESSO")["daysToReplenish"]);
+                Assert.Equal(15, (int)orders.First(o => (string)o["capsuleType"]["type"] == "LUNGO")["daysToReplenish"]);
             }
             finally { DeletePlaces(user); }
         }

@@ -120,9 +120,10 @@ static class Program
 	}
 	static string Quote(string s) => "\"" + s?.Replace("\n", "\\n") + "\"";
 
-	static View Find(string name)
+	/// <summary>The Nth shown view with that id (from 0).</summary>
+	static View Find(string name, int n = 0)
 	{
-		var v = Shown().FirstOrDefault(x => IdName(x) == name);
+		var v = Shown().Where(x => IdName(x) == name).ElementAtOrDefault(n);
 		if (v == null) Host.Print("no view " + name + " shown");
 		return v;
 	}
@@ -141,7 +142,7 @@ static class Program
 				case ListView l: l.PerformItemClick(l.GetChildAt(n), n, n); break;
 				case ViewPager pager: pager.SetCurrentItem(n, true); break;
 				case RecyclerView r: Click(((ViewGroup)r).GetChildAt(n)); break;
-				default: Click(Shown().Where(x => IdName(x) == p[0]).ElementAtOrDefault(n)); break;
+				default: Click(Find(p[0], n)); break;
 			}
 			return;
 		}
@@ -165,7 +166,8 @@ static class Program
 	static void TypeText(string args)
 	{
 		var p = args.Split(' ', 2);
-		if (!(Find(p[0]) is TextView t)) return;
+		var id = p[0].Split('#');
+		if (!(Find(id[0], id.Length > 1 ? int.Parse(id[1]) : 0) is TextView t)) return;
 		t.RequestFocus();
 		t.Text = p.Length > 1 ? p[1] : "";
 		t.ClearFocus();
