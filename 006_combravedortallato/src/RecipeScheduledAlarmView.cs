@@ -10,7 +10,7 @@ using GALVEFEN.Bravedor.CoffeeMachine.Core;
 namespace com.bravedor.tallato
 {
     /// <summary>
-    /// Waiting screen for a scheduled recipe, with a spinning logo and the bound time.
+    /// Waiting screen for a scheduled recipe, with a spinning logo, the bound time and the recipe name.
     /// </summary>
     public class RecipeScheduledAlarmView : BaseView<RecipesScheduledAlarmViewModel>
     {
@@ -47,9 +47,9 @@ namespace com.bravedor.tallato
 
         protected override void ApplyBindings()
         {
-            // This binds the scheduled time text to ViewModel.Time.
+            // This binds the scheduled time text to ViewModel.Time and the message to ViewModel.Name.
             Bindings.BindText(Resource.Id.scheduled_recipe_host, this.ViewModel, () => this.ViewModel.Time);
-            Bindings.BindText(Resource.Id.scheduled_recipe_host, this.ViewModel, () => this.ViewModel.Time);
+            Bindings.BindText(Resource.Id.scheduled_recipe_host_message, this.ViewModel, () => this.ViewModel.Name);
         }
     }
 }

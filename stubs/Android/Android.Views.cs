@@ -72,12 +72,14 @@ namespace Android.Views
 		public ViewTreeObserver ViewTreeObserver { get; } = new ViewTreeObserver();
 		internal View Root() { var v = this; while (v.Parent != null) v = v.Parent; return v; }
 
-		public event EventHandler Click;
+		EventHandler click;
+		/// <summary>As setOnClickListener: adding a handler makes the view clickable.</summary>
+		public event EventHandler Click { add { click += value; Clickable = true; } remove { click -= value; } }
 		public event EventHandler<TouchEventArgs> Touch;
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
-		public bool HasClickListeners => Click != null;
+		public bool HasClickListeners => click != null;
 		public bool HasTouchListeners => Touch != null;
-		public virtual bool PerformClick() { if (Click == null) return false; Click(this, EventArgs.Empty); return true; }
+		public virtual bool PerformClick() { if (click == null) return false; click(this, EventArgs.Empty); return true; }
 		/// <summary>Raises Touch for one motion event; true when a handler consumed it.</summary>
 		public bool DispatchTouch(MotionEventActions action)
 		{

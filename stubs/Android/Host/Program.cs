@@ -156,7 +156,7 @@ static class Program
 		if (v.HasTouchListeners && v.DispatchTouch(MotionEventActions.Down) | v.DispatchTouch(MotionEventActions.Up)) return;
 		for (var x = v; x != null; x = x.Parent)
 		{
-			if (x.HasClickListeners || x is CompoundButton) { if (x.Enabled) x.PerformClick(); return; }
+			if (x.Clickable && (x.HasClickListeners || x is CompoundButton)) { if (x.Enabled) x.PerformClick(); return; }
 			if (x.Parent is AdapterView list) { var i = list.IndexOfChild(x); list.PerformItemClick(x, i, i); return; }
 		}
 		Host.Print("nothing handles a tap on " + (IdName(v) ?? v.GetType().Name));
