@@ -37,6 +37,15 @@ namespace App.Tests
         }
 
         [Fact]
+        public void RecipeWithoutVideo_TapOnTheVideoAreaOpensNothing()
+        {
+            var output = Run("tap recipes_button", "wait 1", "tap recipelistview 1", "wait 2", "screen", "tap placeholder", "wait 1");
+            Assert.Contains("textNameCoffee TextView \"Iced espresso\"", output);
+            Assert.Contains("nothing handles a tap on placeholder", output);
+            Assert.DoesNotContain("web view loaded", output);
+        }
+
+        [Fact]
         public void Drawer_ShopOpensItsWebView_PrivacyOpensTheBrowser()
         {
             var output = Run("tap leftButton", "wait 1", "tap listMenuDrawer 0", "wait 1", "tap leftButton", "wait 1", "tap listMenuDrawer 2", "wait 1");

@@ -67,6 +67,7 @@ namespace App.Tests
             LogIn(out var data);
             var output = AppHost.Run(data, "wait 4", "bluetooth off", "tap leftButton", "wait 2", "screen", "tap ctl_Content", "wait 1");
             Assert.Contains("ctl_EnableButton Button", output);
+            Assert.Contains("ctl_Message TextView \"Bluetooth is off.", output);
             Assert.Contains("activity started android.settings.BLUETOOTH_SETTINGS", output);
         }
     }

@@ -100,6 +100,7 @@ namespace App.Tests
             var opened = output.Substring(output.LastIndexOf("activity started com.bravedor.tallato.MainView"));
             Assert.Contains("OnNavigatedTo [RecipeScheduledAlarm]", opened);
             Assert.Contains($"scheduled_recipe_host TextView \"{at:HH:mm}\"", LastScreen(opened));
+            Assert.Contains("scheduled_recipe_host_message TextView \"Espresso\"", LastScreen(opened));
         }
 
         [Fact]
