@@ -1,6 +1,6 @@
 // Stand-in for the Android platform: Android.Bluetooth. The adapter is enabled (the host command
-// `bluetooth off|on` switches it) and no device is in range, so scans find nothing and no GATT
-// connection is ever made.
+// `bluetooth off|on` switches it); while it is on, the one device in range is the coffee machine
+// (Android.Bluetooth.Machine.cs), which scans report and GATT connections reach.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -17,32 +17,41 @@ namespace Android.Bluetooth
 	{
 		public interface ILeScanCallback { void OnLeScan(BluetoothDevice device, int rssi, byte[] scanRecord); }
 		public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
-		public bool IsEnabled { get; internal set; } = true;
+		bool enabled = true;
+		/// <summary>Switching it off takes the machine out of range and drops its connections.</summary>
+		public bool IsEnabled { get => enabled; internal set { enabled = value; if (!value) Machine.OutOfRange(); } }
 		public string Address => "02:00:00:00:00:00";
-		public bool StartLeScan(ILeScanCallback callback) => true;
-		public bool StartLeScan(UUID[] serviceUuids, ILeScanCallback callback) => true;
-		public void StopLeScan(ILeScanCallback callback) { }
+		public bool StartLeScan(ILeScanCallback callback) => StartLeScan(null, callback);
+		public bool StartLeScan(UUID[] serviceUuids, ILeScanCallback callback) => enabled && Machine.Scan(serviceUuids, callback);
+		public void StopLeScan(ILeScanCallback callback) => Machine.StopScan(callback);
 	}
 
 	public sealed class BluetoothDevice : Java.Lang.Object
 	{
-		BluetoothDevice() { }
+		internal BluetoothDevice(string name, string address) { Name = name; Address = address; }
 		public string Address { get; private set; }
 		public string Name { get; private set; }
-		public BluetoothGatt ConnectGatt(Context context, bool autoConnect, BluetoothGattCallback callback) => new BluetoothGatt();
+		public BluetoothGatt ConnectGatt(Context context, bool autoConnect, BluetoothGattCallback callback)
+		{
+			var gatt = new BluetoothGatt(callback);
+			gatt.Connect();
+			return gatt;
+		}
 	}
 
 	public sealed class BluetoothGatt : Java.Lang.Object
 	{
-		internal BluetoothGatt() { }
+		internal readonly BluetoothGattCallback Callback;
+		internal bool Connected, Closed, Notifying;
+		internal BluetoothGatt(BluetoothGattCallback callback) { Callback = callback; }
 		public IList<BluetoothGattService> Services { get; } = new List<BluetoothGattService>();
-		public void Close() { }
-		public bool Connect() => false;
-		public void Disconnect() { }
-		public bool DiscoverServices() => false;
-		public bool SetCharacteristicNotification(BluetoothGattCharacteristic characteristic, bool enable) => false;
-		public bool WriteCharacteristic(BluetoothGattCharacteristic characteristic) => false;
-		public bool WriteDescriptor(BluetoothGattDescriptor descriptor) => false;
+		public void Close() => Closed = true;
+		public bool Connect() => Machine.Connect(this);
+		public void Disconnect() => Machine.Disconnect(this);
+		public bool DiscoverServices() => Machine.DiscoverServices(this);
+		public bool SetCharacteristicNotification(BluetoothGattCharacteristic characteristic, bool enable) { Notifying = enable; return true; }
+		public bool WriteCharacteristic(BluetoothGattCharacteristic characteristic) => Machine.Write(this, characteristic);
+		public bool WriteDescriptor(BluetoothGattDescriptor descriptor) => Machine.WriteDescriptor(this, descriptor);
 	}
 
 	public abstract class BluetoothGattCallback : Java.Lang.Object
@@ -60,6 +69,7 @@ namespace Android.Bluetooth
 
 	public class BluetoothGattService : Java.Lang.Object
 	{
+		internal BluetoothGattService(UUID uuid) { Uuid = uuid; }
 		public UUID Uuid { get; }
 		public IList<BluetoothGattCharacteristic> Characteristics { get; } = new List<BluetoothGattCharacteristic>();
 	}
@@ -68,6 +78,8 @@ namespace Android.Bluetooth
 	{
 		byte[] value;
 		readonly List<BluetoothGattDescriptor> descriptors = new List<BluetoothGattDescriptor>();
+		internal BluetoothGattCharacteristic(BluetoothGattService service, UUID uuid, GattProperty properties, BluetoothGattDescriptor descriptor)
+		{ Service = service; Uuid = uuid; Properties = properties; descriptors.Add(descriptor); service.Characteristics.Add(this); }
 		public UUID Uuid { get; }
 		public GattProperty Properties { get; }
 		public BluetoothGattService Service { get; }
@@ -80,6 +92,8 @@ namespace Android.Bluetooth
 	public class BluetoothGattDescriptor : Java.Lang.Object
 	{
 		byte[] value;
+		internal BluetoothGattDescriptor(UUID uuid) { Uuid = uuid; }
+		internal byte[] Value => value;
 		public static IList<byte> EnableNotificationValue => new byte[] { 1, 0 };
 		public UUID Uuid { get; }
 		public bool SetValue(byte[] value) { this.value = value; return true; }

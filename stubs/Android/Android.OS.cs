@@ -113,7 +113,7 @@ namespace Android.OS
 		public static string Model => "host";
 		public static class VERSION
 		{
-			/// <summary>18: Bluetooth LE, so the app takes its BLE adapter over the stand-in's, which finds no device.</summary>
+			/// <summary>18: Bluetooth LE, so the app takes its BLE adapter over its fake one, and finds the coffee machine in range.</summary>
 			public static BuildVersionCodes SdkInt => BuildVersionCodes.JellyBeanMr2;
 		}
 	}
