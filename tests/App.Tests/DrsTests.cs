@@ -212,14 +212,15 @@ namespace App.Tests
             Assert.Equal("LUNGO", (string)ordered["capsuleType"]["type"]);
         }
 
-        // Preregistration is the backend's data about a serial (the seed's SN-PRE-0001); the simulator's serial has none. The new
-        // place already holds the machine, so the workflow's "a place has a machine" check sends it to the second-machine page.
+        // Preregistration is the backend's data about a serial (the seed's SN-PRE-000000001: a machine's serial has 16 characters);
+        // the simulator's serial has none. The new place already holds the machine, so the workflow's "a place has a machine"
+        // check sends it to the second-machine page.
         [Fact]
         public async Task APreregisteredMachine_GetsItsPlace_WhichIsRenamed()
         {
             var user = NewUser();
             var nav = InProcess(user, "DRSPreregisteredSecondMachineLocation", "DRSStock");
-            AppContext.Instance.DataMachine = new Machine { SerialNumber = "SN-PRE-0001" };
+            AppContext.Instance.DataMachine = new Machine { SerialNumber = "SN-PRE-000000001" };
 
             Assert.True(await new DRSWorkflowViewModel().CheckMachineIsPreregistered(DRSWorkflowViewModel.WorkflowType.MachineTriggered));
             var name = (DRSPreregisteredSecondMachineLocationViewModel)nav.PresentPage.Page.ViewModelBase;
