@@ -49,6 +49,20 @@ namespace App.Tests
             Assert.Equal(1, Db<int>(data, "select sum(CupsCoffee) from DayStats"));
         }
 
+        /// <summary>The Y5 machine, auto-connected at the start, brews over the protocol; its own counter shows the cup in My machine.</summary>
+        [Fact]
+        public void BrewRecipe_OnTheY5Machine_ToTheEnd_ItsCounterMoves()
+        {
+            var data = NewUser();
+            var output = AppHost.Run(data, "wait 25", "tap leftButton", "tap listMenuDrawer 0", "wait 2", "tap TextViewBrewNow", "wait 2", "screen", "wait 12", "screen",
+                "tap btnGoToHome", "wait 1", "tap leftButton", "tap listMenuDrawer 2", "wait 3", "tap rightButton3", "wait 3", "screen");
+            var s = output.Split("activity com.bravedor.tallato.MainView").Skip(1).ToArray();
+            Assert.Contains("SendCommandAsync: buffer 0x0A 0x0A 0x75 0x01", output);
+            Assert.Contains("btnStop Button", s[0]);
+            Assert.Contains("txtBrewStatus TextView \"Enjoy!\"", s[1]);
+            Assert.Contains("txtCoffeeDescription TextView \"1 cup\"", s[2]);
+        }
+
         [Fact]
         public void Stop_EndsTheBrew_BrewAgain_SaveAsNewRecipe_ListedInCustomTab()
         {

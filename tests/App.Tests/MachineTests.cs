@@ -26,13 +26,25 @@ namespace App.Tests
         internal static string[] Cmd(params string[][] parts) => parts.SelectMany(p => p).ToArray();
 
         [Fact]
-        public void AfterTerms_AutoConnectSkipsTheSimulator()
+        public void AfterTerms_AutoConnectSkipsTheSimulator_PairsTheY5Machine()
         {
             var output = LogIn(out _);
             Assert.Contains("OnNavigatedTo [AutoConnectMachine]", output);
             Assert.Contains("titleTextView TextView \"Connect\"", output);
-            Assert.Contains("msview_text_connection TextView \"Not connected\"", output);
+            Assert.Contains("Y5 Bravedor: Connected", output);
+            Assert.Contains("PairAsync: ok", output);
+            Assert.DoesNotContain("Simulator", output);
             Assert.DoesNotContain("exception", output);
+        }
+
+        [Fact]
+        public void Restart_AutoConnectsTheY5Machine_WhichIsReady()
+        {
+            LogIn(out var data);
+            var output = AppHost.Run(data, "wait 25", "screen");
+            Assert.Contains("msview_text_name TextView \"Y5 Bravedor\"", output);
+            Assert.Contains("msview_text_connection TextView \"Connected\"", output);
+            Assert.Contains("msview_text_status TextView \"Ready\"", output);
         }
 
         [Fact]

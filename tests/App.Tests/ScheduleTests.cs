@@ -103,6 +103,17 @@ namespace App.Tests
         }
 
         [Fact]
+        public void AlarmPage_ConnectsTheY5Machine_AndOpensTheRecipe()
+        {
+            var data = NewUser();
+            var output = Run(data, ScheduleSoon(out _).Concat(new[] { "back", "clock +3", "wait 1", "notification 2", "wait 25", "screen" }).ToArray());
+            var opened = output.Substring(output.LastIndexOf("OnNavigatedTo [RecipeScheduledAlarm]"));
+            Assert.Contains("OnNavigatedTo [Recipe]", opened);
+            Assert.Contains("titleTextView TextView \"Espresso\"", LastScreen(opened));
+            Assert.Contains("buttonBrew Button", LastScreen(opened));
+        }
+
+        [Fact]
         public void DeletedAfterTheQuestion_RowGone_ItsAlarmNoLongerFires()
         {
             var data = NewUser();
