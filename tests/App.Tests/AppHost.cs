@@ -1,10 +1,13 @@
 // Runs the app on the Android host as a device would, against the backend stand-in started once
 // in-process on free loopback ports, and returns what the host printed.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,6 +29,19 @@ namespace App.Tests
 
         /// <summary>A new app-data folder, as on a freshly installed device.</summary>
         public static string NewData() => Directory.CreateTempSubdirectory("bravedor").FullName;
+
+        /// <summary>Registers a new user (password "pw") at the server stand-in; returns the commands that log it in on a new
+        /// device and accept the terms. id is its user id.</summary>
+        public static string[] LogInNewUser(out string id)
+        {
+            var mail = Guid.NewGuid().ToString("N") + "@mail.example";
+            using var http = new HttpClient();
+            var r = http.PostAsync($"http://127.0.0.1:{ServerPort}/sso/bravedor-login/regext/adduser", new FormUrlEncodedContent(new Dictionary<string, string>
+                { ["mail"] = mail, ["password"] = "pw", ["givenName"] = "A", ["familyName"] = "B", ["country"] = "IT" })).Result.EnsureSuccessStatusCode();
+            id = (string)JObject.Parse(r.Content.ReadAsStringAsync().Result)["user"]["id"];
+            return new[] { "wait 4", "type username " + mail, "type password pw", "tap container_sign_in", "wait 3",
+                "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton" };
+        }
 
         /// <summary>Starts the app, sends the host commands one a line, then quit; returns the output.</summary>
         public static string Run(string data, params string[] commands)

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using SQLite;
 using Xunit;
 
@@ -14,12 +12,8 @@ namespace App.Tests
         /// <summary>A new device where a registered user has logged in and accepted the terms.</summary>
         static string NewUser()
         {
-            var mail = Guid.NewGuid().ToString("N") + "@mail.example";
-            using (var http = new HttpClient())
-                http.PostAsync($"http://127.0.0.1:{AppHost.ServerPort}/sso/bravedor-login/regext/adduser", new FormUrlEncodedContent(new Dictionary<string, string>
-                    { ["mail"] = mail, ["password"] = "pw", ["givenName"] = "A", ["familyName"] = "B", ["country"] = "IT" })).Result.EnsureSuccessStatusCode();
             var data = AppHost.NewData();
-            AppHost.Run(data, "wait 4", "type username " + mail, "type password pw", "tap container_sign_in", "wait 3", "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton", "wait 2");
+            AppHost.Run(data, AppHost.LogInNewUser(out _).Append("wait 2").ToArray());
             return data;
         }
 

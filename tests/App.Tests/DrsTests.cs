@@ -29,14 +29,10 @@ namespace App.Tests
         /// <summary>Registers a new user over HTTP; with a data folder, logs it in there and accepts the terms. Returns the user id.</summary>
         static string NewUser(string data = null)
         {
-            var mail = Guid.NewGuid().ToString("N") + "@mail.example";
-            using var http = new HttpClient();
-            var r = http.PostAsync(Base + "/sso/bravedor-login/regext/adduser", new FormUrlEncodedContent(new Dictionary<string, string>
-                { ["mail"] = mail, ["password"] = "pw", ["givenName"] = "A", ["familyName"] = "B", ["country"] = "IT" })).Result.Content.ReadAsStringAsync().Result;
+            var logIn = AppHost.LogInNewUser(out var id);
             if (data != null)
-                AppHost.Run(data, "wait 4", "type username " + mail, "type password pw", "tap container_sign_in", "wait 3",
-                    "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton", "wait 9");
-            return (string)JObject.Parse(r)["user"]["id"];
+                AppHost.Run(data, logIn.Append("wait 9").ToArray());
+            return id;
         }
 
         /// <summary>A DRS call as the user (bearer = user id); returns the JSON answer.</summary>

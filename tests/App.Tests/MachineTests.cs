@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Xunit;
 
 namespace App.Tests
@@ -14,13 +12,8 @@ namespace App.Tests
         /// <summary>A new device where a registered user has logged in and accepted the terms; returns what that run printed.</summary>
         internal static string LogIn(out string data)
         {
-            var mail = Guid.NewGuid().ToString("N") + "@mail.example";
-            using (var http = new HttpClient())
-                http.PostAsync($"http://127.0.0.1:{AppHost.ServerPort}/sso/bravedor-login/regext/adduser", new FormUrlEncodedContent(new Dictionary<string, string>
-                    { ["mail"] = mail, ["password"] = "pw", ["givenName"] = "A", ["familyName"] = "B", ["country"] = "IT" })).Result.EnsureSuccessStatusCode();
             data = AppHost.NewData();
-            return AppHost.Run(data, "wait 4", "type username " + mail, "type password pw", "tap container_sign_in", "wait 3",
-                "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton", "wait 9", "screen", "tap leftButton", "wait 2", "screen");
+            return AppHost.Run(data, AppHost.LogInNewUser(out _).Concat(new[] { "wait 9", "screen", "tap leftButton", "wait 2", "screen" }).ToArray());
         }
 
         internal static string[] Cmd(params string[][] parts) => parts.SelectMany(p => p).ToArray();

@@ -1,6 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.Net.Http;
+using System.Linq;
 using Xunit;
 
 namespace App.Tests
@@ -10,14 +9,9 @@ namespace App.Tests
         [Fact]
         public void Statistics_FilterButton_ShowsTheSimulatorCounters()
         {
-            var mail = Guid.NewGuid().ToString("N") + "@mail.example";
-            using (var http = new HttpClient())
-                http.PostAsync($"http://127.0.0.1:{AppHost.ServerPort}/sso/bravedor-login/regext/adduser", new FormUrlEncodedContent(new Dictionary<string, string>
-                    { ["mail"] = mail, ["password"] = "pw", ["givenName"] = "A", ["familyName"] = "B", ["country"] = "IT" })).Result.EnsureSuccessStatusCode();
-            var output = AppHost.Run(AppHost.NewData(), "wait 4", "type username " + mail, "type password pw", "tap container_sign_in", "wait 3",
-                "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton", "wait 2", "tap leftButton", "wait 2",
+            var output = AppHost.Run(AppHost.NewData(), AppHost.LogInNewUser(out _).Concat(new[] { "wait 2", "tap leftButton", "wait 2",
                 "tap msview_btn_connect", "wait 4", "tap ctl_Machines 1", "wait 17", "back", "wait 1",
-                "tap leftButton", "tap listMenuDrawer 2", "wait 3", "screen", "tap rightButton3", "wait 3", "screen");
+                "tap leftButton", "tap listMenuDrawer 2", "wait 3", "screen", "tap rightButton3", "wait 3", "screen" }).ToArray());
             var screens = output.Split("activity com.bravedor.tallato.MainView");
             Assert.Equal(3, screens.Length);
             Assert.Contains("titleTextView TextView \"My cups\"", screens[1]);

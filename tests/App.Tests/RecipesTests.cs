@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using SQLite;
 using Xunit;
 
@@ -14,13 +12,8 @@ namespace App.Tests
         /// <summary>A new user on a new device: signs up at the server, logs in, accepts the terms; Back from the start page opens the recipes.</summary>
         static string NewUser()
         {
-            var mail = Guid.NewGuid().ToString("N") + "@example.com";
-            using var http = new HttpClient();
-            http.PostAsync($"http://127.0.0.1:{AppHost.ServerPort}/sso/bravedor-login/regext/adduser", new FormUrlEncodedContent(new Dictionary<string, string>
-                { ["mail"] = mail, ["password"] = "pw", ["givenName"] = "Ann", ["familyName"] = "Lee", ["country"] = "IT" })).Result.EnsureSuccessStatusCode();
             var data = AppHost.NewData();
-            var output = AppHost.Run(data, "wait 4", $"type username {mail}", "type password pw", "tap container_sign_in", "wait 3",
-                "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton", "wait 2");
+            var output = AppHost.Run(data, AppHost.LogInNewUser(out _).Append("wait 2").ToArray());
             Assert.Contains("OnNavigatedTo [AutoConnectMachine]", output);
             return data;
         }
