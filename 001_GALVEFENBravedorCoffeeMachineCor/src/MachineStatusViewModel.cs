@@ -250,10 +250,12 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         {
             if (e.PropertyName == nameof(MachineManager.IsConnected))
             {
-                // Assigning through the setter raises the change notification; CanSkip and
-                // CanRinse, which also depend on IsConnected, are not notified here.
+                // Assigning through the setter raises the change notification; CanSkip, which
+                // also depends on IsConnected, is not notified here.
                 IsConnected = MachineManager.IsConnected;
             }
+            if (e.PropertyName == nameof(MachineManager.IsConnected) || e.PropertyName == nameof(MachineManager.Status))
+                NotifyPropertyChanged(nameof(CanRinse));
         }
 
         protected override void Dispose(bool disposing)

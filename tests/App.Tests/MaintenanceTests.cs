@@ -13,7 +13,7 @@ namespace App.Tests
         {
             LogIn(out var data);
             var output = AppHost.Run(data, Cmd(ToStatus, Search, Pair, new[] { "tap msview_btn_descaling", "wait 3", "screen",
-                "tap decview_btn_start", "wait 2", "tap descaling_pager 2", "tap descaling_btn_buy", "tap descaling_pager 4", "tap descaling_btn_descaling", "wait 2", "tap dialog_ok", "wait 6", "tap leftButton", "wait 2", "screen",
+                "tap decview_btn_start", "wait 2", "tap descaling_pager 2", "tap descaling_btn_buy", "tap descaling_pager 4", "tap descaling_btn_descaling", "wait 2", "tap dialog_ok", "wait 1", "tap leftButton", "wait 7", "screen",
                 "tap msview_btn_rinse", "wait 2", "tap descaling_pager 1", "tap descaling_btn_rinse", "wait 2", "tap dialog_ok", "wait 8", "tap leftButton", "wait 1", "screen" }));
             var screens = output.Split("activity com.bravedor.tallato.MainView");
             Assert.Equal(4, screens.Length);
