@@ -250,7 +250,6 @@ namespace Bravedor.Server
                 if (p == null) return Missing("Preregistration");
                 var l = NewPlace(Who(c), p.name);
                 Subscribe(l, p);
-                Attach(v, l);
                 v.Prereg = null;
                 return J(l.Info);
             });

@@ -210,25 +210,29 @@ namespace App.Tests
             Assert.Equal("LUNGO", (string)ordered["capsuleType"]["type"]);
         }
 
-        // Preregistration is the backend's data about a serial (the seed's SN-PRE-000000001: a machine's serial has 16 characters);
-        // the simulator's serial has none. The new place already holds the machine, so the workflow's "a place has a machine"
-        // check sends it to the second-machine page.
+        // Preregistration is the backend's data about a serial (the seed's SN-PRE-000000001 and 2: a machine's serial has 16
+        // characters); the simulator's serial has none. The place made for it holds no machine, so a user without a machine in a
+        // place gets the rename page, and one with a machine in a place the second-machine page.
         [Fact]
         public async Task APreregisteredMachine_GetsItsPlace_WhichIsRenamed()
         {
             var user = NewUser();
-            var nav = InProcess(user, "DRSPreregisteredSecondMachineLocation", "DRSStock");
+            var nav = InProcess(user, "DRSPreregisteredRenameLocation", "DRSPreregisteredSecondMachineLocation", "DRSStock");
             AppContext.Instance.DataMachine = new Machine { SerialNumber = "SN-PRE-000000001" };
 
             Assert.True(await new DRSWorkflowViewModel().CheckMachineIsPreregistered(DRSWorkflowViewModel.WorkflowType.MachineTriggered));
-            var name = (DRSPreregisteredSecondMachineLocationViewModel)nav.PresentPage.Page.ViewModelBase;
-            name.PlaceName = "Office";
-            name.CommandCreateSecondLocation.Execute(null);
-            var stock = await Until(() => nav.PresentPage.Page.ViewModelBase as DRSStockViewModel);
-            Assert.Equal(2, stock.Items.Count());
-
+            var rename = (DRSPreregisteredRenameLocationViewModel)nav.PresentPage.Page.ViewModelBase;
+            rename.CommandSelectLocation.Execute(rename.Items.ElementAt(1));
+            await Until(() => nav.PresentPage.Page.ViewModelBase as DRSStockViewModel);
             var place = Api(user, HttpMethod.Get, "location").Single();
-            Assert.Equal(("Office", 1), ((string)place["name"], (int)place["drsId"]));
+            Assert.Equal(("OFFICE", 1), ((string)place["name"], (int)place["drsId"]));
+
+            var second = NewUser();
+            PlaceWithService(second, 1, 1);
+            AppContext.Instance.LoggedUser = new User { BravedorUserID = second };
+            AppContext.Instance.DataMachine = new Machine { SerialNumber = "SN-PRE-000000002" };
+            Assert.True(await new DRSWorkflowViewModel().CheckMachineIsPreregistered(DRSWorkflowViewModel.WorkflowType.MachineTriggered));
+            Assert.IsType<DRSPreregisteredSecondMachineLocationViewModel>(nav.PresentPage.Page.ViewModelBase);
         }
     }
 }
