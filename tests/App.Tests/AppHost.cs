@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -41,6 +42,14 @@ namespace App.Tests
             id = (string)JObject.Parse(r.Content.ReadAsStringAsync().Result)["user"]["id"];
             return new[] { "wait 4", "type username " + mail, "type password pw", "tap container_sign_in", "wait 3",
                 "tap termsFirstCheckBox", "tap termsSecondCheckBox", "tap termsNextButton" };
+        }
+
+        /// <summary>A new device where a new user has logged in and accepted the terms; output is what that run printed.</summary>
+        public static string NewUserDevice(out string output)
+        {
+            var data = NewData();
+            output = Run(data, LogInNewUser(out _).Append("wait 2").ToArray());
+            return data;
         }
 
         /// <summary>Starts the app, sends the host commands one a line, then quit; returns the output.</summary>

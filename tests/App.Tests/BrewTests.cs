@@ -9,14 +9,6 @@ namespace App.Tests
     /// <summary>Job 08: brewing with the simulator paired, from the program's start.</summary>
     public class BrewTests
     {
-        /// <summary>A new device where a registered user has logged in and accepted the terms.</summary>
-        static string NewUser()
-        {
-            var data = AppHost.NewData();
-            AppHost.Run(data, AppHost.LogInNewUser(out _).Append("wait 2").ToArray());
-            return data;
-        }
-
         /// <summary>Starts the app, searches and pairs the simulator, goes back to the recipes home, then runs the commands; returns the screens printed.</summary>
         static string[] Run(string data, params string[] commands)
         {
@@ -30,7 +22,7 @@ namespace App.Tests
         [Fact]
         public void BrewRecipe_MachineOffAsksToTurnOn_BrewsToTheEnd_RecordsLastCoffeeAndDayStats()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             var s = Run(data, "tap rightButton3", "wait 2", "tap TextViewBrewNow", "wait 1", "screen", "tap dialog_ok", "wait 7",
                 "tap TextViewBrewNow", "wait 2", "screen", "wait 12", "screen");
             Assert.Contains("dialog_content TextView \"The machine is off. Turn it on?\"", s[0]);
@@ -47,7 +39,7 @@ namespace App.Tests
         [Fact]
         public void BrewRecipe_OnTheY5Machine_ToTheEnd_ItsCounterMoves()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             var output = AppHost.Run(data, "wait 25", "tap leftButton", "tap listMenuDrawer 0", "wait 2", "tap TextViewBrewNow", "wait 2", "screen", "wait 12", "screen",
                 "tap btnGoToHome", "wait 1", "tap leftButton", "tap listMenuDrawer 2", "wait 3", "tap rightButton3", "wait 3", "screen");
             var s = output.Split("activity com.bravedor.tallato.MainView").Skip(1).ToArray();
@@ -60,7 +52,7 @@ namespace App.Tests
         [Fact]
         public void Stop_EndsTheBrew_BrewAgain_SaveAsNewRecipe_ListedInCustomTab()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             var s = Run(data, "tap TextViewBrewNow 1", "wait 3", "tap btnStop", "wait 2", "screen", "tap btnReBrew", "wait 2", "screen", "wait 12",
                 "tap btnSave", "wait 1", "type EditViewDialogEdittext My lungo", "tap EditViewActionOk", "wait 2", "screen");
             Assert.Contains("txtBrewStatus TextView \"Enjoy!\"", s[0]);
@@ -75,7 +67,7 @@ namespace App.Tests
         [Fact]
         public void QuickBrew_DontShowAgainKept_ProductWithoutRecipeBrewsNothing()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             string[] quick = { "tap leftButton", "tap listMenuDrawer 1", "wait 2", "tap msview_btn_quickbrew", "wait 1" };
             var s = Run(data, quick.Concat(new[] { "tap btn_preparation_espresso", "wait 1", "screen", "tap dialog_check_chk", "tap dialog_ok", "wait 2", "screen", "wait 12", "tap btnGoToHome", "wait 1" })
                 .Concat(quick).Concat(new[] { "tap btn_preparation_milkcappuccino", "wait 1", "screen", "tap dialog_ok", "wait 2", "screen", "tap msview_btn_quickbrew", "wait 1", "tap btn_preparation_espresso", "wait 2", "screen" }).ToArray());

@@ -12,8 +12,7 @@ namespace App.Tests
         /// <summary>A new user on a new device: signs up at the server, logs in, accepts the terms; Back from the start page opens the recipes.</summary>
         static string NewUser()
         {
-            var data = AppHost.NewData();
-            var output = AppHost.Run(data, AppHost.LogInNewUser(out _).Append("wait 2").ToArray());
+            var data = AppHost.NewUserDevice(out var output);
             Assert.Contains("OnNavigatedTo [AutoConnectMachine]", output);
             return data;
         }

@@ -11,14 +11,6 @@ namespace App.Tests
     /// <summary>Job 10: scheduled recipes: schedule, list, change, the alarm and its page, delete; from the program's start.</summary>
     public class ScheduleTests
     {
-        /// <summary>A new user on a new device: signs up at the server, logs in, accepts the terms.</summary>
-        static string NewUser()
-        {
-            var data = AppHost.NewData();
-            AppHost.Run(data, AppHost.LogInNewUser(out _).Append("wait 2").ToArray());
-            return data;
-        }
-
         /// <summary>Starts the app, goes to the recipes home (Back from the start page), runs the commands; returns all it printed.</summary>
         static string Run(string data, params string[] commands)
         {
@@ -49,7 +41,7 @@ namespace App.Tests
         [Fact]
         public void Schedule_ForChosenDaysAndTime_OneWeeklyAlarmPerDay_ListedInTheScheduledTab_KeptAfterRestart()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             var output = Run(data, Schedule("07:30", Box(DateTime.Today.DayOfWeek), Box(DayOfWeek.Wednesday), Box(DayOfWeek.Saturday), "tap checkRepeat").Append("screen").ToArray());
             var screen = LastScreen(output);
             Assert.Contains("page 2 of 3", screen);
@@ -68,7 +60,7 @@ namespace App.Tests
         [Fact]
         public void SwitchedOffAndOn_DaysAndTimeChanged_AlarmsFollow_KeptAfterRestart()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             Run(data, Schedule("07:30", Box(DateTime.Today.DayOfWeek), Box(DayOfWeek.Wednesday)));
             var parts = Run(data, "tap tab3", "screen", "tap SwitchRecipeScheduledActive", "wait 1", "screen").Split("activity com.bravedor.tallato.MainView");
             Assert.Empty(AlarmsSet(parts[1]));
@@ -87,7 +79,7 @@ namespace App.Tests
         [Fact]
         public void AlarmTime_PostsTheNotification_WhichOpensTheAlarmPage()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             var output = Run(data, ScheduleSoon(out var at).Concat(new[] { "back", "clock +3", "wait 1", "notification 2", "wait 1", "screen" }).ToArray());
             Assert.Contains("alarm fired", output);
             Assert.Contains("notification: Tallato: Time for Espresso", output);
@@ -100,7 +92,7 @@ namespace App.Tests
         [Fact]
         public void AlarmPage_ConnectsTheY5Machine_AndOpensTheRecipe()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             var output = Run(data, ScheduleSoon(out _).Concat(new[] { "back", "clock +3", "wait 1", "notification 2", "wait 25", "screen" }).ToArray());
             var opened = output.Substring(output.LastIndexOf("OnNavigatedTo [RecipeScheduledAlarm]"));
             Assert.Contains("OnNavigatedTo [Recipe]", opened);
@@ -111,7 +103,7 @@ namespace App.Tests
         [Fact]
         public void DeletedAfterTheQuestion_RowGone_ItsAlarmNoLongerFires()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             var output = Run(data, ScheduleSoon(out _).Concat(new[] { "tap TextRecipeDelete", "wait 1", "tap dialog_ok", "wait 2", "screen", "clock +3", "wait 2" }).ToArray());
             Assert.Contains("RecipesScheduledList ListView 0 items", LastScreen(output));
             Assert.DoesNotContain("alarm fired", output);
@@ -124,7 +116,7 @@ namespace App.Tests
         [Fact]
         public void ScheduleMadeAWeekAgo_RingsTodayAtItsTime()
         {
-            var data = NewUser();
+            var data = AppHost.NewUserDevice(out _);
             Run(data, ScheduleSoon(out var at));
             using (var db = new SQLiteConnection(DbFile(data)))
                 db.Execute("update RecipeScheduled set Time = Time - ?", TimeSpan.FromDays(7).Ticks);
