@@ -102,11 +102,11 @@ namespace Bravedor.Server
             if (p == null) l.Orders.Clear();
         }
 
-        // One slot per capsule type of the place's machines, once the place has a service.
+        // One slot per capsule type, once the place has a service, whether or not a machine is in it yet.
         static List<DRSSlotInfo> Slots(HttpContext c, Place l)
         {
             var s = Seed("seed.json", c);
-            if (l.Info.drsId == null || l.Devices.Count == 0) return new List<DRSSlotInfo>();
+            if (l.Info.drsId == null) return new List<DRSSlotInfo>();
             return s["capsuleTypes"].ToObject<List<DRSCapsuleType>>().Select(t => new DRSSlotInfo { id = l.Id * 100 + t.id, capsuleType = t,
                 productDrs = s["products"][t.id.ToString()]?.ToObject<List<DRSProduct>>() ?? new List<DRSProduct>() }).ToList();
         }

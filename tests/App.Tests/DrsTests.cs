@@ -223,7 +223,8 @@ namespace App.Tests
             Assert.True(await new DRSWorkflowViewModel().CheckMachineIsPreregistered(DRSWorkflowViewModel.WorkflowType.MachineTriggered));
             var rename = (DRSPreregisteredRenameLocationViewModel)nav.PresentPage.Page.ViewModelBase;
             rename.CommandSelectLocation.Execute(rename.Items.ElementAt(1));
-            await Until(() => nav.PresentPage.Page.ViewModelBase as DRSStockViewModel);
+            var stock = await Until(() => nav.PresentPage.Page.ViewModelBase as DRSStockViewModel);
+            Assert.Equal(new[] { "ESPRESSO", "LUNGO" }, stock.Items.Select(i => i.DRSCapsuleType.type));
             var place = Api(user, HttpMethod.Get, "location").Single();
             Assert.Equal(("OFFICE", 1), ((string)place["name"], (int)place["drsId"]));
 
