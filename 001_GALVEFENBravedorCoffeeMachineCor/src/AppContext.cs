@@ -380,8 +380,8 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
 		/// <summary>
 		/// Opens a separate connection only to ask whether this phone's MAC address is authorised.
-		/// The connection is closed afterwards whether the result is true or false, and also on a
-		/// timeout, which is rethrown.
+		/// The connection is closed afterwards whether the result is true or false, and also on an
+		/// exception, which is rethrown.
 		/// </summary>
 		public async Task<Boolean> CheckAccessMachineAsync(ICoffeeMachine machine, CancellationToken token, TimeSpan timeout)
 		{
@@ -393,7 +393,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 			{
 				res = await connection.CheckAuthorizeConnectionAsync(token, timeout, macAddress);
 			}
-			catch (TimeoutException)
+			catch (Exception)
 			{
 				await connection.DisconnectAsync();
 				throw;
@@ -414,7 +414,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 		/// <summary>
 		/// Returns true only if pairing and the data update both succeed, and only then does the
 		/// connection stay open. A failed pairing or a failed update disconnects and returns false.
-		/// A timeout disconnects and rethrows.
+		/// An exception while pairing disconnects and rethrows.
 		/// </summary>
 		public async Task<Boolean> AccessMachineAsync(ICoffeeMachine machine, CancellationToken token, TimeSpan timeout)
 		{
@@ -434,7 +434,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 					}
 				}
 			}
-			catch (TimeoutException)
+			catch (Exception)
 			{
 				//lo lascio disconnesso perche'
                 //non riesce a connettersi nemmeno per un secondo tentativo
@@ -1110,6 +1110,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         {
             var list = await GetUserStatsByDay(fromUTC, toUTC);
             var query = list
+                .Take(1)
                 .Select(dayStats => new DayStats()
                 {
                     CupsCoffee = list.Sum(x => x.CupsCoffee),
