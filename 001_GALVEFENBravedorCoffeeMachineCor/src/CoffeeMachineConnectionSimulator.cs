@@ -195,10 +195,11 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         {
             this.mode = mode;
 
-            // The loop stops early once the shared token is cancelled, so a cancelled sequence
-            // leaves step at whatever it last reached; later Simulate calls in the same sequence
-            // then also skip their loop and only set mode.
-            for (int s = fromStep; s <= toStep && !tokenSource.Token.IsCancellationRequested; s++)
+            // The loop stops early once the token it started with is cancelled, so a cancelled
+            // sequence leaves step at whatever it last reached; the sequences check that token
+            // before a further brewing step.
+            var token = tokenSource.Token;
+            for (int s = fromStep; s <= toStep && !token.IsCancellationRequested; s++)
             {
                 step = s;
                 // No wait after the last step, so a single-step call such as (0, 0, 0) just sets
@@ -210,7 +211,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                         // Cancellation ends the delay by throwing, which the empty catch absorbs
                         // so the loop can see the cancel and exit; with ms 0 no wait happens at
                         // all.
-                        Task.Delay(ms, tokenSource.Token).Wait();
+                        Task.Delay(ms, token).Wait();
                     }
                     catch
                     {
@@ -262,10 +263,12 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         private void SimulateHotWater()
         {
             dispensingType = DispensingType.AcquaCalda;
+            var token = tokenSource.Token;
             Simulate(WorkingMode.ModoErogazioneAcquaCalda, 0, 6, 1000);
             // Step 7 is reached through a separate call, so the step count restarts the loop at 7
             // rather than continuing.
-            Simulate(WorkingMode.ModoErogazioneAcquaCalda, 7, 7, 1000);
+            if (!token.IsCancellationRequested)
+                Simulate(WorkingMode.ModoErogazioneAcquaCalda, 7, 7, 1000);
             Simulate(WorkingMode.ModoErogazioneCaffe, 0, 0, 0);
             dispensingType = DispensingType.Nessuna;
         }
@@ -273,8 +276,10 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         private void SimulateCappuccino()
         {
             dispensingType = DispensingType.Cappuccino;
+            var token = tokenSource.Token;
             Simulate(WorkingMode.ModoErogazioneCaffe, 0, 8, 1000);
-            Simulate(WorkingMode.ModoErogazioneVapore, 0, 7, 1000);
+            if (!token.IsCancellationRequested)
+                Simulate(WorkingMode.ModoErogazioneVapore, 0, 7, 1000);
             Simulate(WorkingMode.ModoErogazioneCaffe, 0, 0, 0);
             dispensingType = DispensingType.Nessuna;
         }
@@ -282,8 +287,10 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         private void SimulateLatteMacchiato()
         {
             dispensingType = DispensingType.LatteMacchiato;
+            var token = tokenSource.Token;
             Simulate(WorkingMode.ModoErogazioneVapore, 0, 7, 1000);
-            Simulate(WorkingMode.ModoErogazioneCaffe, 0, 8, 1000);
+            if (!token.IsCancellationRequested)
+                Simulate(WorkingMode.ModoErogazioneCaffe, 0, 8, 1000);
             Simulate(WorkingMode.ModoErogazioneCaffe, 0, 0, 0);
             dispensingType = DispensingType.Nessuna;
         }
