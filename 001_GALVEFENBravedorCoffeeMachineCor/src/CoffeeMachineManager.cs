@@ -491,31 +491,47 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         }
 
         /// <summary>
-        /// Does not take the semaphore; the token is not used.
+        /// Takes the semaphore; the token is not used.
         /// </summary>
         public async Task DescalingAsync(CancellationToken token)
         {
-            // start the descaling cycle only when the connection is alive
-            if (coffeeMachineConnection.IsAlive())
+            await semaphore.WaitAsync();
+            try
             {
-                await coffeeMachineConnection.Descaling();
+                // start the descaling cycle only when the connection is alive
+                if (coffeeMachineConnection.IsAlive())
+                {
+                    await coffeeMachineConnection.Descaling();
+                }
+                else
+                {
+                    logService.Trace("DescalingAsync: machine connection lost");
+                }
             }
-            else
+            finally
             {
-                logService.Trace("DescalingAsync: machine connection lost");
+                semaphore.Release();
             }
         }
 
         public async Task RinseAsync(CancellationToken token)
         {
-            // start the rinse cycle only when the connection is alive
-            if (coffeeMachineConnection.IsAlive())
+            await semaphore.WaitAsync();
+            try
             {
-                await coffeeMachineConnection.Rinse();
+                // start the rinse cycle only when the connection is alive
+                if (coffeeMachineConnection.IsAlive())
+                {
+                    await coffeeMachineConnection.Rinse();
+                }
+                else
+                {
+                    logService.Trace("RinseAsync: machine connection lost");
+                }
             }
-            else
+            finally
             {
-                logService.Trace("RinseAsync: machine connection lost");
+                semaphore.Release();
             }
         }
 
