@@ -568,6 +568,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                 if (signupUser == null || signupUser.Status.Code != 200)
                 {
                     LoaderVisibility = false;
+                    EnableSignUp = true;
                     // With a null response the warning is shown with an empty message, because
                     // there is no status text to decode.
                     string message = signupUser == null ? "" : DecodeSSOErrorMessage(signupUser.Status.Message);
@@ -620,8 +621,8 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                     // "terms_accepted" is true, otherwise Terms.
                     await AppContext.Instance.NavigationManager.NavigateTo(ServiceManager.GetService<ISharedPrefsService>().GetBool("terms_accepted") ? "MachineStatus" : "Terms");
 
-                    // The loader and button are restored only on this success path, after
-                    // navigation has completed.
+                    // The loader and button are restored here after navigation has completed,
+                    // and on the failure path above before the warning.
                     LoaderVisibility = false;
                     EnableSignUp = true;
                 }
