@@ -92,7 +92,14 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
         {
             LoaderVisible = true;
 
-            loyaltyWebResponse = await Loyalty.Login ("TEST.USER@MAIL.EXAMPLE", "0000000000000", "it-IT", 'C');
+            try
+            {
+                loyaltyWebResponse = await Loyalty.Login ("TEST.USER@MAIL.EXAMPLE", "0000000000000", "it-IT", 'C');
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
             // Category names are ordered by DisplayOrder, and the first one becomes the default
             // selection.
