@@ -82,10 +82,9 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
                     Total = user.ContactBaseInfo.TotalNoOfObjectives;
                     Obtained = user.ContactBaseInfo.NoOfObtainedObjectives;
-                    // ToComplete reads the locked count and ToUnlock the unlocked count; the
-                    // labels and the values are crossed as written.
-                    ToComplete = user.ContactBaseInfo.NoOfLockedObjectives;
-                    ToUnlock = user.ContactBaseInfo.NoOfUnlockedObjectives;
+                    // ToComplete reads the unlocked count and ToUnlock the locked count.
+                    ToComplete = user.ContactBaseInfo.NoOfUnlockedObjectives;
+                    ToUnlock = user.ContactBaseInfo.NoOfLockedObjectives;
                     Saved = Utils.FormatCurrency (user.ContactBaseInfo.UsedBenefitTotalValue);
                     Earned = Utils.FormatCurrency (user.ContactBaseInfo.BenefitTotalValue);
                 }
