@@ -62,6 +62,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 			}
 			catch (Exception ex)
 			{
+				ShowWait = false;
 				AppContext.Instance.ShowErrorAsync(BravedorResources.GetString("Error_StreamData"));
 			}
 		}
