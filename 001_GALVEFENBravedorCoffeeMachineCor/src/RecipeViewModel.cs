@@ -293,11 +293,13 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
         async Task PreviousCapsule()
         {
-            // IndexOf gives -1 when the current capsule is not in the list. At index 0 the index
-            // stays 0, so the first capsule is set and saved again.
+            // IndexOf gives -1 when the current capsule is not in the list; then, as at index 0,
+            // the first capsule is set and saved again.
             int index = AppContext.Instance.Capsules.IndexOf(this.Capsule);
             if (index > 0)
                 index--;
+            else
+                index = 0;
 
             await SetCapsuleAsync(index);
 
