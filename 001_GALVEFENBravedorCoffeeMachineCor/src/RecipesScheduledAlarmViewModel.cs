@@ -83,10 +83,20 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             {
                 if (AppContext.Instance.MachineManager.IsTurnedOn == false)
                 {
-                    await AppContext.Instance.MachineManager.TurnOnAsync();
-                    // Waits up to 240 seconds here, twice the 120 seconds used after a fresh
-                    // connection below.
-                    await AppContext.Instance.MachineManager.WaitForStatus(MachineState.Pronta, tokenSource.Token, TimeSpan.FromSeconds(240), true);
+                    try
+                    {
+                        await AppContext.Instance.MachineManager.TurnOnAsync();
+                        // Waits up to 240 seconds here, twice the 120 seconds used after a fresh
+                        // connection below.
+                        await AppContext.Instance.MachineManager.WaitForStatus(MachineState.Pronta, tokenSource.Token, TimeSpan.FromSeconds(240), true);
+                    }
+                    catch (Exception ex)
+                    {
+                        AppContext.Instance.LogService.Trace("RecipesScheduledAlarmViewModel: exception turning on connected machine [" + ex.Message + "]");
+                        await AppContext.Instance.ShowMessageAsync(BravedorResources.GetString("ConnectingFailureCaptionText"), string.Format(BravedorResources.GetString("ConnectingFailureInfoText"), ex is TimeoutException ? "TIMEOUT" : "NOK"));
+                        await AppContext.Instance.NavigationManager.NavigateTo("MachineStatus");
+                        return;
+                    }
                 }
                 // Navigation failures on this path are only traced, so the user stays on the alarm
                 // view with no message.
