@@ -102,7 +102,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             if (_ActiveMon && _ActiveTue && _ActiveWed && _ActiveThu && _ActiveFri && _ActiveSat && _ActiveSun)
                 return BravedorResources.GetString("Calendar_Everyday");
             if (!_ActiveMon && !_ActiveTue && !_ActiveWed && !_ActiveThu && !_ActiveFri && _ActiveSat && _ActiveSun)
-                return BravedorResources.GetString("Calendar_Everyday");
+                return BravedorResources.GetString("Calendar_Sat") + "," + BravedorResources.GetString("Calendar_Sun");
             
             StringBuilder daysSummary = new StringBuilder();
             daysSummary.Append(_ActiveMon ? BravedorResources.GetString("Calendar_Mon") + "," : "");
