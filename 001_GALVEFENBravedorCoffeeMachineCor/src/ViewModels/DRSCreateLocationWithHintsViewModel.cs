@@ -96,9 +96,10 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
 
             if (resultDeviceLocation.IsGenericFault() || resultDeviceLocation.IsWebFault())
             {
-                // A failed device link only shows a message and does not return, so the offer
-                // lookup below still runs for a location the machine may not be linked to.
-                await AppContext.Instance.ShowErrorAsync(BravedorResources.GetString("DRSCreateLocationWithHintsViewModel_SuccessAdd", location.name));
+                // A failed device link shows an error and stops here, so no offer lookup runs
+                // for a location the machine is not linked to.
+                await AppContext.Instance.ShowErrorAsync(BravedorResources.GetString("DRSCreateLocationWithHintsViewModel_ErrSystemNotAvailable"));
+                return;
             }
 
             // Refresh UI
