@@ -325,7 +325,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core.ViewModels
 
         private async Task OnEditDRS()
         {
-            if (locationInfo != null)
+            if (locationInfo != null && drsInfo != null)
             {
                 // drsInfo is set only when GetDRS succeeded, so this needs a loaded service as
                 // well as a location.
