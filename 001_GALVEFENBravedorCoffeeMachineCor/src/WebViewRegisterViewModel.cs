@@ -105,7 +105,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             this.CountryCode = country;
             // Each placeholder word in the URLRegisterPage resource text is replaced by the
             // matching field value. A null value removes its placeholder rather than throwing.
-            URL_REGISTER_PAGE = BravedorResources.GetString("URLRegisterPage").Replace("Name", Name).Replace("Surname", Surname).Replace("Username", Email).Replace("Country", CountryCode);
+            URL_REGISTER_PAGE = BravedorResources.GetString("URLRegisterPage").Replace("Name", System.Uri.EscapeDataString(Name ?? string.Empty)).Replace("Surname", System.Uri.EscapeDataString(Surname ?? string.Empty)).Replace("Username", System.Uri.EscapeDataString(Email ?? string.Empty)).Replace("Country", System.Uri.EscapeDataString(CountryCode ?? string.Empty));
             URL_CLOSE_WEB_PAGE = BravedorResources.GetString("URLRegisterPageClose");
 
             // Closing the web view saves the registration record and then opens the walkthrough.
