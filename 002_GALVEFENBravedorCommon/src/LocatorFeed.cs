@@ -232,6 +232,7 @@ namespace GALVEFEN.Bravedor.Common
 				return locatorCategories;
 			}
 			catch(Exception ex)	{
+				locatorCategories = null;
 				throw ex;
 			}
 
