@@ -209,18 +209,24 @@ namespace GALVEFEN.Bravedor.Common
         #endregion
 
         /// <summary>
-        /// Shared by all callers of Login; nothing in this class ever clears it, so a different
-        /// member cannot sign in without restarting the process.
+        /// Shared by all callers of Login; reused only while the same arguments are passed and the
+        /// last answer was OK.
         /// </summary>
         private static LoginOutputParameters loginParameters;
+        private static Tuple<string, string, string, char> loginKey;
         public static async Task<LoginOutputParameters> Login(string userEmail, string fidelityCardCode, string lang, char infoType)
         {
-            // The first result is cached for the process lifetime and returned on every later
-            // call, whatever email, card code, language or info type is passed; a failed or non-OK
-            // answer is cached too, since only null triggers a new request.
-            if (loginParameters == null)
-                loginParameters = await RestAPI.GetRequestAsync<LoginOutputParameters>(URL_LOGIN, new LoginInputParameters { Email = userEmail, FidelityCardCode = fidelityCardCode, Language = lang, InformationType = infoType, ApplicationId = ApplicationId, ApplicationPassword = ApplicationPassword });
-            return loginParameters;
+            // The last OK result is reused only for the same email, card code, language and info
+            // type; otherwise a new request is sent.
+            var key = Tuple.Create(userEmail, fidelityCardCode, lang, infoType);
+            LoginOutputParameters cached = loginParameters;
+            if (cached == null || !key.Equals(loginKey) || cached.OperationStatus == null || cached.OperationStatus.OperationStatusCode != STATUS_CODE_OK)
+            {
+                cached = await RestAPI.GetRequestAsync<LoginOutputParameters>(URL_LOGIN, new LoginInputParameters { Email = userEmail, FidelityCardCode = fidelityCardCode, Language = lang, InformationType = infoType, ApplicationId = ApplicationId, ApplicationPassword = ApplicationPassword });
+                loginParameters = cached;
+                loginKey = key;
+            }
+            return cached;
         }
 
         public static async Task<CheckOutputParameters> Check(string userEmail, string lang)
