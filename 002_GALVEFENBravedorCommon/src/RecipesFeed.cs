@@ -145,6 +145,7 @@ namespace GALVEFEN.Bravedor.Common
             }
             catch (Exception ex)
             {
+                recipeFeed = null;
                 throw ex;
             }
         }
