@@ -23,11 +23,14 @@ namespace GALVEFEN.Bravedor.Common
                 req.Method = "GET";
                 this.safeSetHeaders(req, headers);
 
-                var res = await req.GetResponseAsync();
-                // ContentLength is a long and is cast to int before reading, and the whole body is
-                // held in memory.
-                var bytes = await this.readAllBytes((int)res.ContentLength, res.GetResponseStream());
-                return Exceptional<byte[]>.FromResult(bytes);
+                using (var res = await req.GetResponseAsync())
+                using (var stream = res.GetResponseStream())
+                {
+                    // ContentLength is a long and is cast to int before reading, and the whole body is
+                    // held in memory.
+                    var bytes = await this.readAllBytes((int)res.ContentLength, stream);
+                    return Exceptional<byte[]>.FromResult(bytes);
+                }
             }
             catch (Exception ex)
             {
@@ -51,9 +54,12 @@ namespace GALVEFEN.Bravedor.Common
                     var outputStream = await req.GetRequestStreamAsync();
                     await this.writeAllBytes(body, outputStream);
                 }
-                var res = await req.GetResponseAsync();
-                var bytes = await this.readAllBytes((int)res.ContentLength, res.GetResponseStream());
-                return Exceptional<byte[]>.FromResult(bytes);
+                using (var res = await req.GetResponseAsync())
+                using (var stream = res.GetResponseStream())
+                {
+                    var bytes = await this.readAllBytes((int)res.ContentLength, stream);
+                    return Exceptional<byte[]>.FromResult(bytes);
+                }
             }
             catch(Exception ex)
             {
@@ -73,9 +79,12 @@ namespace GALVEFEN.Bravedor.Common
                     var outputStream = await req.GetRequestStreamAsync();
                     await this.writeAllBytes(body, outputStream);
                 }
-                var res = await req.GetResponseAsync();
-                var bytes = await this.readAllBytes((int)res.ContentLength, res.GetResponseStream());
-                return Exceptional<byte[]>.FromResult(bytes);
+                using (var res = await req.GetResponseAsync())
+                using (var stream = res.GetResponseStream())
+                {
+                    var bytes = await this.readAllBytes((int)res.ContentLength, stream);
+                    return Exceptional<byte[]>.FromResult(bytes);
+                }
             }
             catch (Exception ex)
             {
@@ -91,9 +100,12 @@ namespace GALVEFEN.Bravedor.Common
                 req.Method = "DELETE";
                 this.safeSetHeaders(req, headers);
                 
-                var res = await req.GetResponseAsync();
-                var bytes = await this.readAllBytes((int)res.ContentLength, res.GetResponseStream());
-                return Exceptional<byte[]>.FromResult(bytes);
+                using (var res = await req.GetResponseAsync())
+                using (var stream = res.GetResponseStream())
+                {
+                    var bytes = await this.readAllBytes((int)res.ContentLength, stream);
+                    return Exceptional<byte[]>.FromResult(bytes);
+                }
             }
             catch (Exception ex)
             {
