@@ -16,10 +16,6 @@ namespace GALVEFEN.MobileFramework.Bindings
             };
         }
 
-        /// <summary>
-        /// Converter is required in practice: without one, every transfer writes null to the
-        /// receiving side.
-        /// </summary>
         public static IBinding CreateBinding(BindingMode mode, object objFrom, string pathFrom, object objTo, string pathTo, IValueConverter converter, object converterParameter)
         {
             return new PropertyBinding(objFrom, objTo)

@@ -75,8 +75,8 @@ namespace GALVEFEN.MobileFramework.Bindings
         {
             if (disposed)
                 return;
-            // TwoWay seeds from the target, so the initial value flows from target to source.
-            if (Mode == BindingMode.OneWayToSource || Mode == BindingMode.TwoWay)
+            // TwoWay seeds from the source, so the initial value flows from source to target.
+            if (Mode == BindingMode.OneWayToSource || Mode == BindingMode.OneWayToSourceSinglePass)
             {
                 applyTargetToSource();
                 return;
@@ -89,8 +89,7 @@ namespace GALVEFEN.MobileFramework.Bindings
             if (disposed)
                 return;
             // OneWaySinglePass listens on neither side. OneWayToSourceSinglePass also listens on
-            // neither side and falls to applySourceToTarget in Apply, so it copies source to
-            // target.
+            // neither side and copies target to source once in Apply.
             bool listenFrom = Mode == BindingMode.OneWay || Mode == BindingMode.TwoWay;
             bool listenTo = Mode == BindingMode.OneWayToSource || Mode == BindingMode.TwoWay;
             propertyFrom = new PropertyChain(objSource, SourcePath, listenFrom);
@@ -159,16 +158,19 @@ namespace GALVEFEN.MobileFramework.Bindings
 
         protected object convertValueFromSource(object value, Type targetType)
         {
-            // A null value, unknown type or missing converter writes null rather than passing the
-            // value through.
-            if (value == null || targetType == null || Converter == null)
+            // A missing converter passes the value through; a null value or unknown type writes null.
+            if (Converter == null)
+                return value;
+            if (value == null || targetType == null)
                 return null;
             return Converter.Convert(value, targetType, ConverterParameter);
         }
 
         protected object convertValueFromTarget(object value, Type targetType)
         {
-            if (value == null || targetType == null || Converter == null)
+            if (Converter == null)
+                return value;
+            if (value == null || targetType == null)
                 return null;
             return Converter.ConvertBack(value, targetType, ConverterParameter);
         }
