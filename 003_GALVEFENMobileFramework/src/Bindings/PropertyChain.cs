@@ -99,7 +99,7 @@ namespace GALVEFEN.MobileFramework.Bindings
             // Walks from the end back to the changed link. Example: for "A.B.C" with a change on
             // A, links B and C are removed and delPath is ["B", "C"].
             var delChain = chain.Reverse().TakeWhile(pp => pp.Value != prop).ToList();
-            var delPath = names.Reverse().Take(delChain.Count).Reverse().ToList();
+            var delPath = names.Skip(chain.Count - delChain.Count).ToList();
             foreach (var dc in delChain)
             {
                 dc.Value.Dispose();
@@ -131,9 +131,9 @@ namespace GALVEFEN.MobileFramework.Bindings
             var wasComplete = isComplete;
             buildChain(property);
             var nowComplete = this.isComplete;
-            // Only a change in completeness is raised. A change of the leaf value alone rebuilds
-            // nothing and raises nothing, so a binding's listener does not see it.
-            if (wasComplete != nowComplete)
+            // A change in completeness is raised, and so is any change while the chain is complete,
+            // including a change of the leaf value alone.
+            if (wasComplete != nowComplete || nowComplete)
                 raiseValueChanged();
         }
 
