@@ -140,9 +140,9 @@ namespace GALVEFEN.MobileFramework.Android
                         this.Log("Set write type Default");
                         characteristic.WriteType = GattWriteType.Default;
                     }
-                    // Notifications are enabled only for characteristics with the Indicate
+                    // Notifications are enabled for characteristics with the Indicate or Notify
                     // property.
-                    if ((characteristic.Properties & GattProperty.Indicate) != 0)
+                    if ((characteristic.Properties & (GattProperty.Indicate | GattProperty.Notify)) != 0)
                     {
                         this.Log("Set notification on characteristic");
                         this.gatt.SetCharacteristicNotification(characteristic, true);
@@ -206,13 +206,13 @@ namespace GALVEFEN.MobileFramework.Android
                 if (!ch.Characteristic.SetValue(data))
                 {
                     this.device.Log("Error setting value of characteristic: " + characteristic.Uuid);
-                    return;
+                    throw new System.Exception("Error setting value of characteristic: " + characteristic.Uuid);
                 }
 
                 if (!this.gatt.WriteCharacteristic(ch.Characteristic))
                 {
                     this.device.Log("Error writing to characteristic: " + characteristic.Uuid);
-                    return;
+                    throw new System.Exception("Error writing to characteristic: " + characteristic.Uuid);
                 }
             });
         }
@@ -229,7 +229,7 @@ namespace GALVEFEN.MobileFramework.Android
 
         public void Close()
         {
-            this.gatt.Close();
+            this.gatt?.Close();
         }
 
         public bool IsConnected()
