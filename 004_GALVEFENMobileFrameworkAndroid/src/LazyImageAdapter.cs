@@ -89,7 +89,8 @@ namespace GALVEFEN.MobileFramework.Android
 			if (e.PropertyName == this.propertyName) 
 			{
 				// The whole list is rebuilt and every URL fetched again; old items and their
-				// bitmaps are not disposed.
+				// bitmaps are disposed once the new list is in place.
+				var oldImages = images;
 				images = imageUrlList ().Select (s => new LazyImageItem (() => 
 				{
 					activity.RunOnUiThread(new System.Action(() =>
@@ -99,6 +100,9 @@ namespace GALVEFEN.MobileFramework.Android
 				}, s)).ToList();
 				// Refreshes right away so Count matches the new list before any image arrives.
 				NotifyDataSetChanged();
+				if (oldImages != null)
+					foreach (var item in oldImages)
+						item.Dispose ();
 			}
 		}
 		#region implemented abstract members of BaseAdapter
