@@ -32,7 +32,7 @@ namespace com.bravedor.tallato
                 // declared activity hierarchy instead of leaving the app.
                 stackBuilder.AddParentStack(Java.Lang.Class.FromType(typeof(com.bravedor.tallato.MainView)));
                 stackBuilder.AddNextIntent(notIntent);   
-                var pendingIntent = stackBuilder.GetPendingIntent(0, PendingIntentFlags.OneShot);
+                var pendingIntent = stackBuilder.GetPendingIntent(0, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
                 Android.App.Notification.Builder builder = new Android.App.Notification.Builder(context)
                    .SetAutoCancel(true) 
                    .SetContentIntent(pendingIntent) 
