@@ -287,8 +287,8 @@ namespace com.bravedor.tallato
         public void BindTouch(View control, ICommand command, object parameter = null)
         {
             // Touch fires for every motion event, for example down, move and up, so the command
-            // can run many times for one gesture. The handler does not set e.Handled.
-            EventHandler<View.TouchEventArgs> handler = (sender, e) => { command.Execute(parameter); };
+            // runs only on up, once per gesture. The handler does not set e.Handled.
+            EventHandler<View.TouchEventArgs> handler = (sender, e) => { if (e.Event.ActionMasked == MotionEventActions.Up) command.Execute(parameter); };
 
             control.Touch += handler;
             bindings.Add(new Binding() { Control = control, PropertyTouchHandler = handler });

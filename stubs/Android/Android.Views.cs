@@ -25,7 +25,7 @@ namespace Android.Views
 	[Flags] public enum WindowManagerFlags { TranslucentStatus = 0x4000000, Fullscreen = 0x400 }
 	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
 
-	public class MotionEvent : Java.Lang.Object { public MotionEventActions Action { get; set; } public float GetX() => 0; public float GetY() => 0; }
+	public class MotionEvent : Java.Lang.Object { public MotionEventActions Action { get; set; } public MotionEventActions ActionMasked => Action; public float GetX() => 0; public float GetY() => 0; }
 
 	public class View : Java.Lang.Object
 	{
