@@ -100,7 +100,7 @@ namespace com.bravedor.tallato
             button.Animate().SetStartDelay(700).SetDuration(300).SetInterpolator(new OvershootInterpolator()).Alpha(1).ScaleX(1).ScaleY(1).Start();
             text.Animate().SetStartDelay(200).SetDuration(350).SetInterpolator(new AccelerateDecelerateInterpolator()).Alpha(1).Start();
 
-            button.Visibility = ViewStates.Gone;
+            button.Visibility = ViewStates.Visible;
         }
 
         void performScroll()
