@@ -44,7 +44,7 @@ namespace com.bravedor.tallato
             googleAuthtenticator.ShowUIErrors = false;
             // Cancelling completes the flow with IsAuthenticated false; nothing is logged then.
             googleAuthtenticator.AllowCancel = true;
-            // Nothing is reported to listeners when authentication fails or is cancelled.
+            // Nothing is reported to listeners when authentication is cancelled.
             googleAuthtenticator.Completed += (sender, eventArgs) =>
             {
                 if (eventArgs.IsAuthenticated)
@@ -63,10 +63,11 @@ namespace com.bravedor.tallato
                 }
             };
 
-            // Errors are only logged; listeners hear nothing.
+            // Errors are logged and reported to listeners.
             googleAuthtenticator.Error += (sender, args) =>
             {
                 Console.WriteLine(args.Message);
+                _socialresponse(null, true);
             };
         }
 
