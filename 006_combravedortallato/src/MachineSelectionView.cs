@@ -83,13 +83,14 @@ namespace com.bravedor.tallato
             protected override void AttachItemTemplateBindings(MachineSelectionItemViewModel item, View view)
 			{
 				BindingCollection bindingCollection;
-				// A recycled item reuses its earlier collection instead of adding a second entry,
-				// which Add would reject as a duplicate key.
-				if ( !bindingDictionary.TryGetValue(item, out bindingCollection) )
+				// A recycled item releases its earlier collection and gets one for the current view,
+				// replacing the entry rather than adding a second one.
+				if ( bindingDictionary.TryGetValue(item, out bindingCollection) )
 				{
-					bindingCollection = new BindingCollection(view);
-					bindingDictionary.Add(item, bindingCollection);
+					bindingCollection.RemoveBindings();
 				}
+				bindingCollection = new BindingCollection(view);
+				bindingDictionary[item] = bindingCollection;
 				
 				bindingCollection.BindText(Resource.Id.ctl_SelectionMachineName, item, () => item.Name);
                 bindingCollection.BindClick(Resource.Id.ctl_InformationButton, item.CommandEdit, item);
