@@ -124,6 +124,7 @@ namespace com.bravedor.tallato
 
 				// The tag ties the row to the item's IsSelected changes; the association removes
 				// its handler when it is disposed.
+				(view.Tag as PropertyAssociation)?.Dispose();
 				view.Tag = new PropertyAssociation(item, (sender, e) =>
 				{
 					if (e.PropertyName == "IsSelected")
