@@ -67,6 +67,7 @@ namespace com.bravedor.tallato
         private bool clickSet;
         private bool currentPageViewModelSet;
         private bool menuEnabled;
+        private bool? editTextVisibleApplied;
 
         private FrameLayout container;
         private ViewGroup root;
@@ -260,10 +261,13 @@ namespace com.bravedor.tallato
             this.MenuEnabled = this.boundViewModel.IsMenuEnabled;
            
             this.editText.Visibility = this.boundViewModel.IsEditTextVisible ? Visible : Gone;
-            // Runs on every property change, so the keyboard is shown or hidden again each time
-            // any bar property changes.
-            if (this.boundViewModel.IsEditTextVisible) this.showForcedKeyboard(this.editText, Activity);
-            if (!this.boundViewModel.IsEditTextVisible) this.hideForcedKeyboard(this.editText, Activity);
+            // The keyboard is shown or hidden only when the edit text visibility changes.
+            if (this.editTextVisibleApplied != this.boundViewModel.IsEditTextVisible)
+            {
+                this.editTextVisibleApplied = this.boundViewModel.IsEditTextVisible;
+                if (this.boundViewModel.IsEditTextVisible) this.showForcedKeyboard(this.editText, Activity);
+                if (!this.boundViewModel.IsEditTextVisible) this.hideForcedKeyboard(this.editText, Activity);
+            }
 
             // The search hint reuses the page title.
             this.editText.Hint = this.boundViewModel.Title;
