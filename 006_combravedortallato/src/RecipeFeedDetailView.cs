@@ -301,6 +301,10 @@ namespace com.bravedor.tallato
 
 			RelativeLayout container;
 
+			FeedRecipeDetailItem currentRecipe;
+
+			EventHandler clickHandler;
+
 			/// <summary>
 			/// Holds one card view, either a plain card or the last card that opens the section.
 			/// </summary>
@@ -320,6 +324,7 @@ namespace com.bravedor.tallato
 			public async void BindView(FeedRecipeDetailItem feedRecipe, int positionVertical)
 			{
 				pos = positionVertical;
+				currentRecipe = feedRecipe;
 
 				container = item.FindViewById<RelativeLayout>(Resource.Id.container);
 				backgroundCard = item.FindViewById<ImageView>(Resource.Id.background_card);
@@ -329,9 +334,11 @@ namespace com.bravedor.tallato
 				Utils.ApplyFont(activity, descriptionCard, "fonts/MuseoSans-300.ttf");
 				descriptionCard.Text = feedRecipe.TitleItem; 
 
-				// Each bind attaches a new handler without removing earlier ones, so a recycled
-				// view may run several handlers per tap.
-				container.Click += delegate {
+				// The handler from an earlier bind is removed first, so a recycled view runs only
+				// the handler for its current card.
+				if (clickHandler != null)
+					container.Click -= clickHandler;
+				clickHandler = delegate {
 					// Ordinary cards open the single recipe at AdapterPosition; the last card
 					// opens the whole section from CardGeneral at the same index, so CardGeneral
 					// must line up with Card.
@@ -340,12 +347,16 @@ namespace com.bravedor.tallato
 					else
 						goToRecipeListDetailPage(viewModel.CardGeneral[pos]);
 				};
+				container.Click += clickHandler;
+
+				backgroundCard.SetImageDrawable(null);
 
 				BindManager.Bind<byte[]>(backgroundCard, feedRecipe, () => feedRecipe.ImageData, BindingAdapterBase.OneWay<byte[]>(activity, v =>
 				{ 
 					// Image bytes may arrive after binding; null means not loaded yet, and the
-					// current image is left as it is.
-					if (v == null)
+					// current image is left as it is. Bytes for a card this holder no longer
+					// shows are ignored.
+					if (v == null || currentRecipe != feedRecipe)
 						return;
 
 					Bitmap correctBitmap = Utils.LoadScaledDownBitmapForDisplay(feedRecipe.ImageUrl, v, true);;
