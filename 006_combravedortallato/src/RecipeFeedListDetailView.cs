@@ -276,12 +276,16 @@ namespace com.bravedor.tallato
                 }));
 
                 // card event
-                cardItem.Click += (sender, e) =>
+                if (this.cardItem == null)
                 {
-                    // The position captured here is the one at bind time. Each bind adds another
-                    // handler to the same card, so a recycled card may fire several.
-                    this.goToRecipeMoreDetailPage(viewModel.Recipes, position);
-                };
+                    this.cardItem = cardItem;
+                    this.cardItem.Click += (sender, e) =>
+                    {
+                        // The position is read at click time from the holder, and the handler is
+                        // added only once per holder.
+                        this.goToRecipeMoreDetailPage(viewModel.Recipes, this.pos);
+                    };
+                }
 
                 // recipe title with special wappings
                 var title = new SpannableString(feedRecipeItem.TitleItem);
