@@ -169,8 +169,8 @@ namespace com.bravedor.tallato
 				// before, so a late image load cannot reach this view.
 				BindManager.UnBind(recipeImage, () => feedRecipe.ImageData);
 				BindManager.Bind (recipeImage, feedRecipe, () => feedRecipe.ImageData, GALVEFEN.MobileFramework.Android.BindingAdapterBase.OneWay <byte[]>(activity, v => {
-					// A missing image leaves the bitmap the view already has.
-					if (v == null) return;
+					// A missing image clears the bitmap the view already has.
+					if (v == null) { recipeImage.SetImageBitmap (null); return; }
 					var bitmap = Utils.LoadScaledDownBitmapForDisplay (feedRecipe.Title, (byte[])v, true);
 					recipeImage.SetImageBitmap (bitmap);
 				}));
