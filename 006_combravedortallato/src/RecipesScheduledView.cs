@@ -44,8 +44,9 @@ namespace com.bravedor.tallato
         {
             recipesScheduledListView.Adapter = new RecipesScheduledAdapter(this.recipesScheduledListView, this.Activity, this.ViewModel, this.FragmentManager);
 
-            // Evaluated once, when bindings are applied, so the label does not change later as
-            // items are added or deleted.
+            // The list shows the label as its empty view, so it follows items being added or
+            // deleted.
+            this.recipesScheduledListView.EmptyView = this.emptyLabel;
             var visibility = recipesScheduledListView.Adapter.Count == 0 ? ViewStates.Visible : ViewStates.Gone;
 			this.emptyLabel.Visibility = visibility;
         }

@@ -204,7 +204,17 @@ namespace Android.Widget
 			if (adapter is BaseAdapter b) b.Changed += OnChanged;
 			OnChanged();
 		}
-		void OnChanged() { Dirty = true; RequestLayout(); }
+		View emptyView;
+		/// <summary>Shown in place of the list while the adapter holds no items.</summary>
+		public View EmptyView { get => emptyView; set { emptyView = value; OnChanged(); } }
+		void OnChanged()
+		{
+			Dirty = true; RequestLayout();
+			if (emptyView == null) return;
+			var empty = (RawAdapter?.Count ?? 0) == 0;
+			emptyView.Visibility = empty ? ViewStates.Visible : ViewStates.Gone;
+			Visibility = empty ? ViewStates.Gone : ViewStates.Visible;
+		}
 		/// <summary>Position shown as the first item view (list headers come before the adapter's items).</summary>
 		internal virtual int Offset => 0;
 		public virtual void SetSelection(int position) => Selected = position;
