@@ -255,6 +255,11 @@ namespace com.bravedor.tallato
 						i++;
 					}
 				}
+
+				for (; i < listImageView.Count; i++)
+				{
+					listImageView[i].SetImageDrawable(null);
+				}
 			}
 
 			public void applyImageByType(ImageView image, int index, RecipesItemViewModel item)
