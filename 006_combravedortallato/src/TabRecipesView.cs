@@ -79,8 +79,11 @@ namespace com.bravedor.tallato
 			indicatorTab3 = view.FindViewById<View>(Resource.Id.marker_tab3);
 
 
-			// The adapter is given the current ViewModel, which may still be null at this point.
-			// The null check and new view model further down do not reach this adapter.
+			// The adapter is given the current ViewModel, created here first if none was set.
+			if (ViewModel == null) 
+			{
+				ViewModel = new TabRecipesViewModel();
+			}
 			var adapter = new TabViewPagerAdapter(this.ChildFragmentManager,this.ViewModel);
 
 			// Swiping is turned off, so only the tab headers change the page. OffscreenPageLimit 2
@@ -88,11 +91,6 @@ namespace com.bravedor.tallato
 			pager.SetPagingEnabled (false);
 			pager.OffscreenPageLimit = 2;
 			pager.Adapter = adapter;
-
-			if (ViewModel == null) 
-			{
-				ViewModel = new TabRecipesViewModel();
-			}
 
 			// The starting tab comes from the view model. Any value outside the three known ones
 			// falls back to Standard, page 0.
