@@ -460,7 +460,7 @@ namespace com.bravedor.tallato
 		public static Bitmap GetRecipeImage(RecipeTypeEnum recipeType, Android.Content.Res.Resources resources)
 		{    	
 			if (!RecipeImages.ContainsKey(recipeType))
-				return Bitmap.CreateBitmap(0, 0, Bitmap.Config.Alpha8);
+				return Bitmap.CreateBitmap(1, 1, Bitmap.Config.Alpha8);
 			
 			if (RecipeImages[recipeType] == null)
 			{
@@ -490,7 +490,7 @@ namespace com.bravedor.tallato
 				} 
 			}
 			
-			return RecipeImages[recipeType] ?? Bitmap.CreateBitmap(0, 0, Bitmap.Config.Alpha8);
+			return RecipeImages[recipeType] ?? Bitmap.CreateBitmap(1, 1, Bitmap.Config.Alpha8);
 		}
 		
 		/// <summary>
