@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.ComponentModel;
 using GALVEFEN.MobileFramework.Android;
 using Android.App;
 using Android.OS;
@@ -109,7 +110,11 @@ namespace com.bravedor.tallato.Views
       base.RemoveBindings();
       // Detaching the adapter lets the section views and their handlers be released with the
       // bindings.
+      ListViewModelAdapter adapter = sectionList.Adapter as ListViewModelAdapter;
       sectionList.Adapter = null;
+      if (adapter != null) {
+        adapter.Dispose();
+      }
     }
 
 	/// <summary>
@@ -123,6 +128,8 @@ namespace com.bravedor.tallato.Views
       DRSLocationDashboardViewModel vm;
 	  ListView stockItemsList;
       ListView machineItemsList;
+      PropertyChangedEventHandler ordersChangedHandler;
+      PropertyChangedEventHandler devicesChangedHandler;
 
       public ListViewModelAdapter(Activity activity, DRSLocationDashboardViewModel vm)
       {
@@ -314,14 +321,17 @@ namespace com.bravedor.tallato.Views
 	    stockItemsList = v.FindViewById<ListView>(Resource.Id.DRSLocationDashboardMySettings_StockItemList);
 	    stockItemsList.Adapter = new DRSStockItemListAdapter(activity, vm.Orders, false);
 
-	    // Each inflation of this section adds another handler that is never removed, so after
-	    // several redraws one "Orders" change rebuilds the stock adapter several times, each time
-	    // for the most recently assigned stockItemsList.
-	    vm.PropertyChanged += (sender, args) => {
+	    // Each inflation of this section replaces the previous handler, so one "Orders" change
+	    // rebuilds the stock adapter once, for the most recently assigned stockItemsList.
+	    if (ordersChangedHandler != null) {
+	      vm.PropertyChanged -= ordersChangedHandler;
+	    }
+	    ordersChangedHandler = (sender, args) => {
 		    if (args.PropertyName == "Orders") {
 		      stockItemsList.Adapter = new DRSStockItemListAdapter(activity, vm.Orders, false);		  
 		    }      
-	    };	    
+	    };
+	    vm.PropertyChanged += ordersChangedHandler;
 
 	  Button button = v.FindViewById<Button>(Resource.Id.DRSLocationDashboardMySettings_ButtonEdit);
 	  button.Text = BravedorResources.GetString ("DRSLocationDashboardMySettings_ButtonEdit");
@@ -361,12 +371,16 @@ namespace com.bravedor.tallato.Views
 	    machineItemsList.Adapter = new DRSMachineItemListAdapter(activity, vm);
 
 	    // As with Orders above, a "Devices" change rebuilds the machine adapter, and each redraw
-	    // of this section adds one more handler.
-	    vm.PropertyChanged += (sender, args) => {
+	    // of this section replaces the previous handler.
+	    if (devicesChangedHandler != null) {
+	      vm.PropertyChanged -= devicesChangedHandler;
+	    }
+	    devicesChangedHandler = (sender, args) => {
 		    if (args.PropertyName == "Devices") {
 		      machineItemsList.Adapter = new DRSMachineItemListAdapter(activity, vm);
 		    }
 	    };
+	    vm.PropertyChanged += devicesChangedHandler;
 	    
 	    Button buttonAdd = v.FindViewById<Button>(Resource.Id.DRSLocationDashboardMyMachine_ButtonAdd);
 	    buttonAdd.Click += delegate(object sender, EventArgs args)
@@ -392,6 +406,16 @@ namespace com.bravedor.tallato.Views
       protected override void Dispose(bool disposing)
       {
 		try {  
+		  if (ordersChangedHandler != null) {
+		    vm.PropertyChanged -= ordersChangedHandler;
+		    ordersChangedHandler = null;
+		  }
+
+		  if (devicesChangedHandler != null) {
+		    vm.PropertyChanged -= devicesChangedHandler;
+		    devicesChangedHandler = null;
+		  }
+
 		  if (stockItemsList != null) {
 		    this.stockItemsList.Adapter = null;
 		  }
@@ -414,6 +438,7 @@ namespace com.bravedor.tallato.Views
         Activity activity;
 		DRSLocationDashboardViewModel vm;
         Dictionary<View, BindingCollection> bindingDictionary = new Dictionary<View, BindingCollection>();
+        Dictionary<View, EventHandler> deleteHandlers = new Dictionary<View, EventHandler>();
       
         public DRSMachineItemListAdapter(Activity activity, DRSLocationDashboardViewModel vm)
         {
@@ -476,12 +501,18 @@ namespace com.bravedor.tallato.Views
           bindings.BindText(Resource.Id.DRSLocationDashboardMyMachinesListItem_Message, item, () => item.ModelType);
 
 		  ImageView delBtn = v.FindViewById<ImageView>(Resource.Id.DRSLocationDashboardMyMachinesListItem_DeleteButtonContainer);		  
-		  // A reused row gets one more Click handler on each GetView, so a tap can run
-		  // CommandDeleteMachine once for every item that row has shown.
-		  delBtn.Click += delegate(object sender, EventArgs args)
+		  // A reused row drops its previous Click handler, so a tap runs CommandDeleteMachine only
+		  // for the item the row shows now.
+		  EventHandler oldDeleteHandler;
+		  if (this.deleteHandlers.TryGetValue(v, out oldDeleteHandler)) {
+		    delBtn.Click -= oldDeleteHandler;
+		  }
+		  EventHandler deleteHandler = delegate(object sender, EventArgs args)
           {
             this.vm.CommandDeleteMachine.Execute(item);
           };
+		  this.deleteHandlers[v] = deleteHandler;
+		  delBtn.Click += deleteHandler;
 
 		  // A reused row is never reset to enabled here, so a greyed state carries over until the
 		  // adapter is rebuilt.
