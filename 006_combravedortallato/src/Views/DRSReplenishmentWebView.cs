@@ -43,9 +43,9 @@ namespace com.bravedor.tallato.Views
 
 			RelativeLayout parentContainer = GetView().FindViewById<RelativeLayout>(Resource.Id.replenishmentParentContainer);
 
-			// Built on the application context, not the activity, like the popup views created in
-			// the chrome client.
-			WebView webView = new WebView(Activity.ApplicationContext);
+			// Built on the activity, like the popup views created in the chrome client, so the page
+			// can show dialogs and dropdowns.
+			WebView webView = new WebView(Activity);
 
 			WebSettings webSettings = webView.Settings;
 			webSettings.JavaScriptEnabled = true;
@@ -58,7 +58,7 @@ namespace com.bravedor.tallato.Views
 			// is never called and pages that open a popup cannot show it.
 			webSettings.SetSupportMultipleWindows(true);
 
-			webView.SetWebChromeClient(new ReplenishmentWebChromeClient(Activity.ApplicationContext, ViewModel, parentContainer));
+			webView.SetWebChromeClient(new ReplenishmentWebChromeClient(Activity, ViewModel, parentContainer));
 			webView.SetWebViewClient(new ReplenishmentWebViewClient(ViewModel));
 			var headers = new Dictionary<string, string>();
 			// Only the first request carries the bearer header; later navigations and popups made
