@@ -74,6 +74,7 @@ namespace com.bravedor.tallato.Views
 			}
 
 			BindingCollection bindings = GetBindingCollection(view);
+			bindings.RemoveBindings();
 
 			DRSStockItemViewModel item = stockItems[position];
 			Utils.ApplyFont(view, Resource.Id.DRSStockItemListItemTypeTitle, 500);
