@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Android.Views;
 using Android.Widget;
 using GALVEFEN.Bravedor.CoffeeMachine.Core;
@@ -19,9 +20,10 @@ namespace com.bravedor.tallato.Views
 	public class RecipesViewListModelAdapter : BaseListViewModelAdapter<RecipesViewModel, RecipesItemViewModel>
 	{
 		/// <summary>
-		/// One collection is created for the first row view and then shared by every later row.
+		/// One collection is created for each row view and kept until that view is detached.
 		/// </summary>
 		private BindingCollection bindings;
+		private readonly Dictionary<View, BindingCollection> rowBindings = new Dictionary<View, BindingCollection> ();
 		private bool IsMainRecipes;
 
 		private BaseView<RecipesViewModel> baseView;
@@ -43,10 +45,8 @@ namespace com.bravedor.tallato.Views
 		{
 			SwipeListView swipeContainer = view.FindViewById<SwipeListView> (Resource.Id.swipeContainer);
 			var image = view.FindViewById<ImageView>(Resource.Id.recipeItemImage);
-			if (bindings == null)
-			{
-				bindings = new BindingCollection (view);
-			}
+			bindings = new BindingCollection (view);
+			rowBindings [view] = bindings;
 
 			swipeContainer.Adapter = (IListAdapter)new RecipesViewDetailsListModelAdapter (swipeContainer, baseView.Activity, baseView.ViewModel, item);
 
@@ -75,9 +75,11 @@ namespace com.bravedor.tallato.Views
 
 		override protected void DetachItemTemplateBindings (RecipesItemViewModel item, View view)
 		{
-			if (bindings != null)
+			BindingCollection rowBinding;
+			if (rowBindings.TryGetValue (view, out rowBinding))
 			{
-				bindings.RemoveBindings();
+				rowBinding.RemoveBindings();
+				rowBindings.Remove (view);
 			}
 
 			SwipeListView swipeContainer = view.FindViewById<SwipeListView> (Resource.Id.swipeContainer);
