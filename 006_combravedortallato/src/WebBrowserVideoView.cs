@@ -80,11 +80,12 @@ namespace com.bravedor.tallato
 
 		protected override void Dispose(bool disposing)
 		{
-			base.Dispose (disposing);
-
 			// Loading a blank page stops the current page, so video and audio do not keep playing
 			// after the view is gone.
-			webView.LoadUrl("about:blank");
+			if (disposing && webView != null)
+				webView.LoadUrl("about:blank");
+
+			base.Dispose (disposing);
 		}
 	}
 }
