@@ -60,14 +60,21 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
         #region Methods
         /// <summary>
-        /// Exceptions from Login or the lookups are not caught here, and LoaderVisible then stays
-        /// true.
+        /// A failed Login ends here; exceptions from the lookups are not caught, and LoaderVisible
+        /// then stays true.
         /// </summary>
         private async void RefreshData ()
         {
             LoaderVisible = true;
 
-            loyaltyWebResponse = await Loyalty.Login ("TEST.USER@MAIL.EXAMPLE", "0000000000000", "it-IT", 'C');
+            try
+            {
+                loyaltyWebResponse = await Loyalty.Login ("TEST.USER@MAIL.EXAMPLE", "0000000000000", "it-IT", 'C');
+            }
+            catch (Exception)
+            {
+                return;
+            }
             // Names are compared with ==, so the match is ordinal and case-sensitive; no match
             // leaves Items, Status and Description unchanged.
             var objectiveCategory = loyaltyWebResponse.ExtentedContactInfo.ObjectiveCategories.Where (c => c.ObjectiveCategoryName == this.objectiveCategory).FirstOrDefault ();
