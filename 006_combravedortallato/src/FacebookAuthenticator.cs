@@ -38,6 +38,12 @@ namespace com.bravedor.tallato
             facebookAuth.ShowUIErrors = false;
             // Cancelling completes the flow with IsAuthenticated false.
             facebookAuth.AllowCancel = true;
+            // Errors are logged and reported to listeners.
+            facebookAuth.Error += (sender, args) =>
+            {
+                Console.WriteLine("FacebookAuthenticator: error " + args.Message);
+                _socialresponse(null, true);
+            };
             // Completed runs once per login attempt; the profile request follows only on success.
             facebookAuth.Completed += (sender, eventArgs) =>
             {

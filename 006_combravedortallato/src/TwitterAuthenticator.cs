@@ -44,10 +44,11 @@ namespace com.bravedor.tallato
             twitterAutenticator.ShowUIErrors = false;
             // Cancelling completes the flow with IsAuthenticated false and nothing more.
             twitterAutenticator.AllowCancel = true;
-            // Errors are only logged; _socialresponse is not raised.
+            // Errors are logged and reported to listeners.
             twitterAutenticator.Error += (object sender, AuthenticatorErrorEventArgs e) =>
             {
                 Console.WriteLine("Twitter auth error: " + e.Message);
+                _socialresponse(null, true);
             };
 
             // Only an authenticated result leads to saving and the profile request.

@@ -38,6 +38,12 @@ namespace com.bravedor.tallato
             yahooAuth.ShowUIErrors = false;
             // Cancelling completes the flow with IsAuthenticated false, which is only logged.
             yahooAuth.AllowCancel = true;
+            // Errors are logged and reported to listeners.
+            yahooAuth.Error += (sender, args) =>
+            {
+                Console.WriteLine("YahooAuthenticator: error " + args.Message);
+                _socialresponse(null, true);
+            };
             // Profile request only after a successful login.
             yahooAuth.Completed += (sender, eventArgs) =>
             {
