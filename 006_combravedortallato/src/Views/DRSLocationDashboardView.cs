@@ -489,6 +489,7 @@ namespace com.bravedor.tallato.Views
           }	
 		  
           BindingCollection bindings = this.GetBindingCollection(v);
+          bindings.RemoveBindings();
 
 		  var item = vm.Devices[position];
             
