@@ -70,10 +70,11 @@ namespace App.Tests
             var last = AlarmsSet(output.Substring(output.IndexOf("time picker shown")));
             Assert.Equal(new[] { DayOfWeek.Wednesday, DayOfWeek.Friday }, last.Select(a => a.DayOfWeek).OrderBy(d => d));
             Assert.All(last, a => Assert.Equal(new TimeSpan(6, 5, 0), a.TimeOfDay));
-            var screen = LastScreen(Run(data, "tap tab3", "screen"));
-            Assert.Contains("TextRecipeScheduledTime TextView \"06:05\"", screen);
-            Assert.Contains("TextRecipeDaysSummary TextView \"Wed,Fri\"", screen);
-            Assert.Contains("SwitchRecipeScheduledActive CheckBox \"\" checked", screen);
+            parts = Run(data, "tap tab3", "screen", "tap CheckboxWed", "tap CheckboxFri", "tap CheckboxSat", "tap CheckboxSun", "wait 1", "screen").Split("activity com.bravedor.tallato.MainView");
+            Assert.Contains("TextRecipeScheduledTime TextView \"06:05\"", parts[1]);
+            Assert.Contains("TextRecipeDaysSummary TextView \"Wed,Fri\"", parts[1]);
+            Assert.Contains("SwitchRecipeScheduledActive CheckBox \"\" checked", parts[1]);
+            Assert.Contains("TextRecipeDaysSummary TextView \"Sat,Sun\"", parts[2]);
         }
 
         [Fact]
@@ -105,7 +106,7 @@ namespace App.Tests
         {
             var data = AppHost.NewUserDevice(out _);
             var output = Run(data, ScheduleSoon(out _).Concat(new[] { "tap TextRecipeDelete", "wait 1", "tap dialog_ok", "wait 2", "screen", "clock +3", "wait 2" }).ToArray());
-            Assert.Contains("RecipesScheduledList ListView 0 items", LastScreen(output));
+            Assert.Contains("EmptyLabel TextView \"No scheduled recipes yet.\"", LastScreen(output));
             Assert.DoesNotContain("alarm fired", output);
             Assert.DoesNotContain("Time for Espresso", output);
             using var db = new SQLiteConnection(DbFile(data));
