@@ -262,10 +262,10 @@ namespace com.bravedor.tallato
                 // earlier item's image.
                 BindManager.Bind<byte[]>(recipeImage, feedRecipeItem, () => feedRecipeItem.ImageData, OneWay<byte[]>(activity, v => 
                 {
-                    // Until the data loads the value is null, and the image keeps whatever it
-                    // showed before.
+                    // Until the data loads the value is null, and the image is cleared.
                     if (v == null)
                     {
+                        recipeImage.SetImageBitmap(null);
                         return;
                     }
 

@@ -82,10 +82,10 @@ namespace com.bravedor.tallato.Views
 			Utils.ApplyFont(view, Resource.Id.DRSStockItemListItemTypeQuantity, 700);
 
 			ImageView itemImage = view.FindViewById<ImageView>(Resource.Id.DRSStockItemListItemTypeImage);
-			// A null image keeps whatever bitmap the recycled view already shows.
+			// A null image clears whatever bitmap the recycled view already shows.
 			bindings.Bind(itemImage, item, "ImageData", BindingAdapterBase.OneWay<byte[]>(activity, (v) =>
 			{
-				if (v == null) return;
+				if (v == null) { itemImage.SetImageBitmap(null); return; }
 				// Type plus Description is passed as the key for the scaled bitmap, so two items
 				// with the same pair share that key.
 				Bitmap bitmap = Utils.LoadScaledDownBitmapForDisplay(item.Type + item.Description, v, false);
