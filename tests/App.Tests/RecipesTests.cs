@@ -48,7 +48,7 @@ namespace App.Tests
             Assert.Contains("recipe_name_text_view TextView \"Espresso Lungo\"", screen);
             screen = Run(data, "tap tab3", "wait 1");
             Assert.Contains("page 2 of 3", screen);
-            Assert.Contains("RecipesScheduledList ListView 0 items", screen);
+            Assert.Contains("EmptyLabel TextView \"No scheduled recipes yet.\"", screen);
             Run(data, "tap tab2", "wait 1");
             screen = Run(data);
             Assert.Contains("page 1 of 3", screen);
