@@ -9,7 +9,7 @@ namespace App.Tests
     {
         static string NewMail() => Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.example";
 
-        /// <summary>An account the server already knows, registered as the sign-up page does (S4).</summary>
+        /// <summary>An account the server already knows, registered as the sign-up page does.</summary>
         static string Registered(string password)
         {
             var mail = NewMail();

@@ -1,4 +1,4 @@
-// Job 15: the boot broadcast starts the beacon service; a beacon in its region is ranged and its
+// The boot broadcast starts the beacon service; a beacon in its region is ranged and its
 // capsule count published to the broker once (a repeated or lower count is filtered).
 using System.Collections.Concurrent;
 using System.Linq;

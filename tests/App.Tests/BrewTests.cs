@@ -6,7 +6,7 @@ using Xunit;
 
 namespace App.Tests
 {
-    /// <summary>Job 08: brewing with the simulator paired, from the program's start.</summary>
+    /// <summary>Brewing with the simulator paired, from the program's start.</summary>
     public class BrewTests
     {
         /// <summary>Starts the app, searches and pairs the simulator, goes back to the recipes home, then runs the commands; returns the screens printed.</summary>

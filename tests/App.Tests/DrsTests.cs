@@ -1,4 +1,4 @@
-// Jobs 23–27: replenishment (DRS) against the server stand-in. The simulator always reads the serial
+// Replenishment (DRS) against the server stand-in. The simulator always reads the serial
 // "SN NOT AVAILABLE", so a test that puts it in a place deletes that user's places at the end.
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace App.Tests
 {
-    /// <summary>Job 09: the recipes home, favourites, creating, editing and deleting recipes, from the program's start.</summary>
+    /// <summary>The recipes home, favourites, creating, editing and deleting recipes, from the program's start.</summary>
     public class RecipesTests
     {
         /// <summary>A new user on a new device: signs up at the server, logs in, accepts the terms; Back from the start page opens the recipes.</summary>

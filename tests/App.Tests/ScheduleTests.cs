@@ -8,7 +8,7 @@ using Xunit;
 
 namespace App.Tests
 {
-    /// <summary>Job 10: scheduled recipes: schedule, list, change, the alarm and its page, delete; from the program's start.</summary>
+    /// <summary>Scheduled recipes: schedule, list, change, the alarm and its page, delete; from the program's start.</summary>
     public class ScheduleTests
     {
         /// <summary>Starts the app, goes to the recipes home (Back from the start page), runs the commands; returns all it printed.</summary>

@@ -1,5 +1,5 @@
-// Job 16: the loyalty view models (001), which have no views, against the server stand-in's loyalty
-// login (L1), with navigation through a page per view model and the real view-model locator.
+// The loyalty view models (001), which have no views, against the server stand-in's loyalty
+// login, with navigation through a page per view model and the real view-model locator.
 using System;
 using System.Collections.Generic;
 using System.Linq;
