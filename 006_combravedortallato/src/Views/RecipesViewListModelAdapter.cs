@@ -22,7 +22,6 @@ namespace com.bravedor.tallato.Views
 		/// <summary>
 		/// One collection is created for each row view and kept until that view is detached.
 		/// </summary>
-		private BindingCollection bindings;
 		private readonly Dictionary<View, BindingCollection> rowBindings = new Dictionary<View, BindingCollection> ();
 		private bool IsMainRecipes;
 
@@ -45,7 +44,7 @@ namespace com.bravedor.tallato.Views
 		{
 			SwipeListView swipeContainer = view.FindViewById<SwipeListView> (Resource.Id.swipeContainer);
 			var image = view.FindViewById<ImageView>(Resource.Id.recipeItemImage);
-			bindings = new BindingCollection (view);
+			var bindings = new BindingCollection (view);
 			rowBindings [view] = bindings;
 
 			swipeContainer.Adapter = (IListAdapter)new RecipesViewDetailsListModelAdapter (swipeContainer, baseView.Activity, baseView.ViewModel, item);
