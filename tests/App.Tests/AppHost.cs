@@ -64,7 +64,7 @@ namespace App.Tests
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
             };
-            foreach (var a in new[] { Path.Combine(Out("stubs/Android/Host"), "AndroidHost.dll"), Path.Combine(Out("006_combravedortallato"), "com.bravedor.tallato.dll"), Path.Combine(root, "006_combravedortallato"), data })
+            foreach (var a in new[] { Path.Combine(Out("stubs/Android/Host"), "AndroidHost.dll"), Path.Combine(Out("com.bravedor.tallato"), "com.bravedor.tallato.dll"), Path.Combine(root, "com.bravedor.tallato"), data })
                 psi.ArgumentList.Add(a);
             psi.Environment["BRAVEDOR_SERVER"] = "http://127.0.0.1:" + server.Value.port;
             psi.Environment["BRAVEDOR_MQTT"] = "127.0.0.1:" + server.Value.mqtt;

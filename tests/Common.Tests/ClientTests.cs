@@ -1,4 +1,4 @@
-// Drives 002's own clients (SSO through LoginService, DRS, Loyalty, RecipesFeed, LocatorFeed) against
+// Drives GALVEFEN.Bravedor.Common's own clients (SSO through LoginService, DRS, Loyalty, RecipesFeed, LocatorFeed) against
 // the backend stand-in, started in-process on free loopback ports with BRAVEDOR_SERVER pointing at it.
 using System;
 using System.Collections.Generic;
@@ -30,7 +30,7 @@ namespace Common.Tests
             int Free() { var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); var p = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; }
             var port = Free();
             Bravedor.Server.Program.Start(port, Free()).GetAwaiter().GetResult();
-            // Read by 002's base URLs when each client class is first used, so it must be set before.
+            // Read by the Common clients' base URLs when each client class is first used, so it must be set before.
             Environment.SetEnvironmentVariable("BRAVEDOR_SERVER", $"http://127.0.0.1:{port}");
             ServiceManager.RegisterService<ILogService>(null, new TestLog());
             return true;

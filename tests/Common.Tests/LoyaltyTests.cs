@@ -1,4 +1,4 @@
-// The loyalty view models (001), which have no views, against the server stand-in's loyalty
+// The loyalty view models (Core), which have no views, against the server stand-in's loyalty
 // login, with navigation through a page per view model and the real view-model locator.
 using System;
 using System.Collections.Generic;
