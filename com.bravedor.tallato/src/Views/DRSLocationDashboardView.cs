@@ -438,7 +438,6 @@ namespace com.bravedor.tallato.Views
         Activity activity;
 		DRSLocationDashboardViewModel vm;
         Dictionary<View, BindingCollection> bindingDictionary = new Dictionary<View, BindingCollection>();
-        Dictionary<View, EventHandler> deleteHandlers = new Dictionary<View, EventHandler>();
       
         public DRSMachineItemListAdapter(Activity activity, DRSLocationDashboardViewModel vm)
         {
@@ -502,18 +501,10 @@ namespace com.bravedor.tallato.Views
           bindings.BindText(Resource.Id.DRSLocationDashboardMyMachinesListItem_Message, item, () => item.ModelType);
 
 		  ImageView delBtn = v.FindViewById<ImageView>(Resource.Id.DRSLocationDashboardMyMachinesListItem_DeleteButtonContainer);		  
-		  // A reused row drops its previous Click handler, so a tap runs CommandDeleteMachine only
-		  // for the item the row shows now.
-		  EventHandler oldDeleteHandler;
-		  if (this.deleteHandlers.TryGetValue(v, out oldDeleteHandler)) {
-		    delBtn.Click -= oldDeleteHandler;
-		  }
-		  EventHandler deleteHandler = delegate(object sender, EventArgs args)
-          {
-            this.vm.CommandDeleteMachine.Execute(item);
-          };
-		  this.deleteHandlers[v] = deleteHandler;
-		  delBtn.Click += deleteHandler;
+		  // Bound through the row's collection, so a reused row drops its previous Click handler
+		  // with its other bindings, and a tap runs CommandDeleteMachine only for the item the row
+		  // shows now.
+		  bindings.BindClick(delBtn, this.vm.CommandDeleteMachine, item);
 
 		  // A reused row is never reset to enabled here, so a greyed state carries over until the
 		  // adapter is rebuilt.
