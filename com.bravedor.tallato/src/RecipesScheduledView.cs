@@ -47,8 +47,6 @@ namespace com.bravedor.tallato
             // The list shows the label as its empty view, so it follows items being added or
             // deleted.
             this.recipesScheduledListView.EmptyView = this.emptyLabel;
-            var visibility = recipesScheduledListView.Adapter.Count == 0 ? ViewStates.Visible : ViewStates.Gone;
-			this.emptyLabel.Visibility = visibility;
         }
 
         protected override void RemoveBindings()
