@@ -306,14 +306,14 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core {
             var cal = System.Globalization.DateTimeFormatInfo.CurrentInfo.Calendar;
 
             // Subtracting 0.05 keeps day 7 in the first slot: (7 - 0.05) / 7 is 0.99, which gives
-            // 0, while day 8 gives 1. Day 28 gives 3, which falls to the default case and runs to
-            // the end of the month.
+            // 0, while day 8 gives 1. Days 22 to 28 give 3 and later days 4, which fall to the
+            // default case and run to the end of the month.
             var weekOfMonth = (int)((date.Day - 0.05f) / 7);
             switch (weekOfMonth) {
                 case 0: return Tuple.Create<int, int>(1, 7);
-                case 1: return Tuple.Create<int, int>(8, 15);
-                case 2: return Tuple.Create<int, int>(16, 23);
-                default: return Tuple.Create<int, int>(24, cal.GetDaysInMonth(date.Year, date.Month));
+                case 1: return Tuple.Create<int, int>(8, 14);
+                case 2: return Tuple.Create<int, int>(15, 21);
+                default: return Tuple.Create<int, int>(22, cal.GetDaysInMonth(date.Year, date.Month));
             }
         }
 

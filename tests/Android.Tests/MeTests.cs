@@ -67,6 +67,8 @@ namespace Android.Tests
 			var month = await Chart(vm, vm.CommandPeriodMonth);
 			Assert.Equal(2, month.DataCollection.Single(d => d.ReferenceDate.Year == Today.Year && Week(d.ReferenceDate) == Week(Today)).Value);
 			Assert.Equal(3, month.DataCollection.Single(d => d.ReferenceDate.Year == lastYear.Year && Week(d.ReferenceDate) == Week(lastYear)).Value);
+			// Each weekly bar's caption is the day range of the month that holds its date.
+			Assert.All(month.DataCollection, d => { var b = d.Labels[0].Split('-'); Assert.InRange(d.ReferenceDate.Day, int.Parse(b[0]), int.Parse(b[1])); });
 			foreach (var period in new[] { vm.CommandPeriodYear, vm.CommandPeriodAll })
 			{
 				var months = (await Chart(vm, period)).DataCollection;
