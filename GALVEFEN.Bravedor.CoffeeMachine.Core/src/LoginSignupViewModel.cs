@@ -560,9 +560,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                 // "Anna" and "Rossi" give "AnnaRossi1". Null parts format as empty, so null name
                 // and surname give "1".
                 string nick = String.Format("{0}{1}1", Name, Surname);
-                // The two false arguments are passed as fixed values, whatever AcceptTermOfService
-                // and SubscribeNewsletter hold.
-                RegisterResponse signupUser = await service.Register(Name, Surname, Mail, nick, Password, Country, false, false, SocialType, SocialId, BravedorResources.GetCulture());
+                RegisterResponse signupUser = await service.Register(Name, Surname, Mail, nick, Password, Country, AcceptTermOfService, SubscribeNewsletter, SocialType, SocialId, BravedorResources.GetCulture());
 
                 // A null response and any status other than 200 both count as failure.
                 if (signupUser == null || signupUser.Status.Code != 200)
