@@ -60,8 +60,8 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
         #region Methods
         /// <summary>
-        /// A failed Login ends here; exceptions from the lookups are not caught, and LoaderVisible
-        /// then stays true.
+        /// A failed Login ends here with the loader hidden; exceptions from the lookups are not
+        /// caught, and LoaderVisible then stays true.
         /// </summary>
         private async void RefreshData ()
         {
@@ -73,6 +73,13 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             }
             catch (Exception)
             {
+                LoaderVisible = false;
+                return;
+            }
+            // RestAPI answers a transport or HTTP error with null rather than an exception.
+            if (loyaltyWebResponse?.ExtentedContactInfo == null)
+            {
+                LoaderVisible = false;
                 return;
             }
             // Names are compared with ==, so the match is ordinal and case-sensitive; no match

@@ -86,7 +86,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
 
         /// <summary>
         /// Runs from the constructor without being awaited, so the lists start empty and fill in
-        /// later; a failed Login leaves the loader visible.
+        /// later; a failed Login hides the loader and leaves them empty.
         /// </summary>
         private async void RefreshData ()
         {
@@ -98,6 +98,13 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             }
             catch (Exception)
             {
+                LoaderVisible = false;
+                return;
+            }
+            // RestAPI answers a transport or HTTP error with null rather than an exception.
+            if (loyaltyWebResponse?.ExtentedContactInfo == null)
+            {
+                LoaderVisible = false;
                 return;
             }
 
