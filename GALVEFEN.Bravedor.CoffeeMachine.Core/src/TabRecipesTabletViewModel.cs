@@ -144,6 +144,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
                     return;
 
                 this.indexToShow = value;
+                NotifyPropertyChanged();
             }
         }
 
