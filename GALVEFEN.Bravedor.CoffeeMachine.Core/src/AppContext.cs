@@ -998,7 +998,7 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             var current = (await GetUserStatsByDay(DateTime.UtcNow.Date, DateTime.UtcNow.Date)).FirstOrDefault();
             if (current != null)
             {
-                value = current.CupsCoffee;
+                value = current.CupsCoffee + current.CupsBrewed;
             }
             TodayCupsCount = value;
         }
