@@ -59,7 +59,7 @@ namespace com.bravedor.tallato.AndroidService
 
                 // One value is used both as the notification id and as the string resource id for
                 // its text.
-                var notificationId = 2131296617;
+                var notificationId = Resource.String.consumptionDispatcher_foregroundNotification_text;
                 this.runAsForeground(notificationId, this.Resources.GetString(notificationId));
             }
             else
