@@ -73,10 +73,10 @@ namespace GALVEFEN.Bravedor.CoffeeMachine.Core
             }
             catch (Exception)
             {
-                LoaderVisible = false;
-                return;
+                loyaltyWebResponse = null;
             }
-            // RestAPI answers a transport or HTTP error with null rather than an exception.
+            // A thrown error, or the null that RestAPI answers a transport or HTTP error with,
+            // ends the refresh.
             if (loyaltyWebResponse?.ExtentedContactInfo == null)
             {
                 LoaderVisible = false;
